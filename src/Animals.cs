@@ -1,0 +1,18 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty component; its Start and Update do nothing.
+/// </summary>
+public class Animals : MonoBehaviour {
+
+	// Use this for initialization
+	void Start ()
+    {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+}
