@@ -127,8 +127,9 @@ public class BackPackUI : MonoBehaviour {
 
     /// <summary>
     /// New shows a description, HaveBonus and HaveNoBonus mark the required sticker green or red,
-    /// and None and Loose add nothing.
+    /// and the other states add nothing. Completed and UpdateInProgress (UIManager.ShowUseBonus)
+    /// are HaveBonus and HaveNoBonus under the names the bonus cell uses.
     /// </summary>
-    public enum BackSackState { None, New, Loose, HaveBonus, HaveNoBonus }
+    public enum BackSackState { None, New, Loose, HaveBonus, HaveNoBonus, Completed = HaveBonus, UpdateInProgress = HaveNoBonus, ThreeCard, FourCard }
 
 }

@@ -123,7 +123,7 @@ public class GameManager : MonoBehaviour
             int.TryParse(text, out j);
         }
         print(i);
-        currentPlayer = players[StateManager.instance.playerQueueNumber];
+        StopAllCoroutines();    // the move waiting on the die gives way to the typed one
         cubeGenerator.result = i;
         StartCoroutine(Move(i));
         cubeGenerator.moveAllowed = true;

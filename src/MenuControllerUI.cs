@@ -76,6 +76,8 @@ public class MenuControllerUI : MonoBehaviour
 
             playersPlates[i].GetComponent<PlayerPlateUI>().Init(lplayer);
         }
+        // The shown plates follow the last group, else two players.
+        SetPlayersNumber(System.Math.Max(lastPl.Count, 2));
 
         yield return StartCoroutine(dropDownRefresh());
     }
@@ -339,6 +341,7 @@ public class MenuControllerUI : MonoBehaviour
             AudioManager.instance.PlayOnce(AudioManager.instance.startSound);
 
             StateManager.instance.initPlayers.Clear();
+            StateManager.instance.playerQueueNumber = 0;
 
             for (int i = 0; i < StateManager.instance.numberOfPlayers; i++)
             {

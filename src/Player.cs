@@ -1,4 +1,3 @@
-using Assets.Scripts.recordsmanager;
 using UnityEngine;
 using UnityEngine.Networking;
 

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// </summary>
 public class PlayerStateUI : MonoBehaviour
 {
-    public enum PlayerStateEnum { PlayerBoy, PlayerGirl, Robot };
+    public enum PlayerStateEnum { PlayerBoy, PlayerGirl, Robot, Malee = PlayerBoy };
     public MenuControllerUI menuController;
     public int playerNumber;
     public int initState = 0;

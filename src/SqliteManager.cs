@@ -1177,10 +1177,11 @@ public class SqliteManager : MonoBehaviour
                 ", SUM(t4.isCorrect) as countIsCorrect " +
                 " FROM game " +
                 " t1 LEFT JOIN sets" +
-                " t2 ON t2.idSets = t1.idSets LEFT JOIN question" +
-                " t3 on t3.idQuestion = t4.idQuestion " +
+                " t2 ON t2.idSets = t1.idSets" +
                 " LEFT JOIN playerAnswer" +
                 " t4 ON t4.idPlayer = " + player + " AND t4.idGame = t1.idGame " +
+                " LEFT JOIN question" +
+                " t3 on t3.idQuestion = t4.idQuestion " +
                 " WHERE t1.playerIdOne = " + player + " OR t1.playerIdTwo = " + player + " OR t1.playerIdThree = " + player + " " +
                 " OR t1.playerIdFour = " + player + " " +
                 " GROUP BY 1  ORDER by t1.idGame DESC " + limitField;
@@ -1194,7 +1195,7 @@ public class SqliteManager : MonoBehaviour
             rowDic.Add("idGame", queryFor.GetUniversal("idGame"));
             rowDic.Add("titleSets", queryFor.GetUniversal("titleSets"));
             rowDic.Add("idLang", queryFor.GetUniversal("idLang"));
-            rowDic.Add("idDifficulty", queryFor.GetUniversal("idDifficulty"));
+            rowDic.Add("idDifficulty", String.IsNullOrEmpty(queryFor.GetUniversal("idDifficulty")) ? "0" : queryFor.GetUniversal("idDifficulty"));
             rowDic.Add("countOfQuestion", countOfQuestion);
             rowDic.Add("countIsCorrect", countIsCorrect);
             retSql.Add(rowDic);

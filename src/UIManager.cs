@@ -876,6 +876,7 @@ public class UIManager : MonoBehaviour
     public IEnumerator SwitchTurnUI()
     {
         GameObject turnHolder = PlayerTurnPanel.transform.parent.gameObject;
+        turnHolder.SetActive(true);
         isTurnShown = true;
         isTurnShownGlobal = true;
         if (!GameManager.instance.isFirst)

@@ -28,7 +28,8 @@ public class WayPoint
         Flask,
         Nut,
         Nuts2,
-        Nuts3
+        Nuts3,
+        none
     }
 
 
@@ -177,7 +178,8 @@ public class WayPoint
         Present2Nuts,
         Present3Nuts,
         Loose2Nuts,
-        Loose1Nuts
+        Loose1Nuts,
+        none
 
     }
 

@@ -1,0 +1,52 @@
+using System;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+// Small helpers the scene builders share: objects, components, labels, buttons, serialized fields.
+public static class SceneKit
+{
+    public static GameObject Obj(string name, GameObject parent = null)
+    {
+        GameObject go = new GameObject(name);
+        if (parent != null)
+            go.transform.SetParent(parent.transform, false);
+        return go;
+    }
+
+    public static T Add<T>(GameObject go) where T : Component
+    {
+        return go.AddComponent<T>();
+    }
+
+    public static Text Label(string name, GameObject parent, string text = "")
+    {
+        Text label = Add<Text>(Obj(name, parent));
+        label.text = text;
+        return label;
+    }
+
+    public static Button Btn(string name, GameObject parent, UnityAction onClick)
+    {
+        Button button = Add<Button>(Obj(name, parent));
+        if (onClick != null)
+            button.onClick.AddListener(onClick);
+        return button;
+    }
+
+    // Sets a field (private or serialized ones too) declared on the target's type or a base type.
+    public static void Set(object target, string field, object value)
+    {
+        for (Type t = target.GetType(); t != null; t = t.BaseType)
+        {
+            FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+            if (f != null)
+            {
+                f.SetValue(target, value);
+                return;
+            }
+        }
+        throw new MissingFieldException(target.GetType().Name, field);
+    }
+}

@@ -1,0 +1,93 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class MenuTests
+{
+    // Launches on dir and walks the menu to the player plates of the given line (past the saved-game prompt if any).
+    static CommandRunner AtPlates(string dir, string line)
+    {
+        CommandRunner run = LaunchTests.Launch(dir);
+        LaunchTests.ShowAtMenu(run);
+        Do(run, "click ButtonPlay", "click ButtonNewGame", "click ButtonSavedNew", "click " + line, "wait 1");
+        return run;
+    }
+
+    // One plate a name; the plates in robots (1-based) go boy -> girl -> computer; then Start.
+    static void StartGame(CommandRunner run, string[] names, params int[] robots)
+    {
+        run.Execute("click Players" + names.Length);
+        foreach (int r in robots)
+            Do(run, "click Avatar" + r, "wait 1", "click Avatar" + r, "wait 1");
+        for (int i = 0; i < names.Length; i++)
+            run.Execute("type Name" + (i + 1) + " " + names[i]);
+        run.Execute("click ButtonStart");
+    }
+
+    static void Do(CommandRunner run, params string[] commands)
+    {
+        foreach (string c in commands)
+            run.Execute(c);
+    }
+
+    [Fact]
+    public void NewGameForTwoHumansAndAComputerReachesTheGame()
+    {
+        string dir = LaunchTests.NewDir();
+        CommandRunner run = AtPlates(dir, "ButtonExplorer");
+        StartGame(run, new[] { "Anna", "Boris", "Robo" }, 3);
+        run.Execute("wait 2");
+
+        Assert.Contains("scenes: Game", run.Show());
+        Assert.Equal("Anna:0 Boris:0 Robo:2", LaunchTests.Sql(dir, "SELECT group_concat(namePlayer || ':' || sex, ' ') FROM player"));
+        Assert.Equal("1 2 3 0", LaunchTests.Sql(dir, "SELECT playerIdOne || ' ' || playerIdTwo || ' ' || playerIdThree || ' ' || typeGame FROM game WHERE endGame=0"));
+    }
+
+    [Fact]
+    public void AnEmptyNameStopsTheStartWithTheErrorBorder()
+    {
+        string dir = LaunchTests.NewDir();
+        CommandRunner run = AtPlates(dir, "ButtonExplorer");
+        StartGame(run, new[] { "Anna", "" });
+        run.Execute("wait 4");
+
+        Assert.Contains("scenes: MainMenu", run.Show());
+        Assert.NotNull(GameObject.Find("Error2"));
+        Assert.Null(GameObject.Find("Error1"));
+        Assert.Equal("0", LaunchTests.Sql(dir, "SELECT COUNT(*) FROM game"));
+    }
+
+    [Fact]
+    public void ContinueAfterQuittingMidGameBringsBackPlayersLineAndTurn()
+    {
+        string dir = LaunchTests.NewDir();
+        CommandRunner run = AtPlates(dir, "ButtonRescuer");
+        StartGame(run, new[] { "Robo", "Bot", "Anna" }, 1, 2);
+        Do(run, "wait 10", "click IntroOkButton", "wait 60");
+        string turn = LaunchTests.Sql(dir, "SELECT turnPlayer FROM game WHERE endGame=0");
+
+        run = LaunchTests.Launch(dir);
+        LaunchTests.ShowAtMenu(run);
+        Do(run, "click ButtonPlay", "click ButtonContinue", "wait 1");
+
+        Assert.Contains("scenes: Game", run.Show());
+        Assert.True(StateManager.instance.isSecondLine);
+        Assert.Equal(turn, StateManager.instance.playerQueueNumber.ToString());
+        Assert.Equal("Robo Bot Anna", string.Join(" ", StateManager.instance.initPlayers.Select(p => p.Playername)));
+        Assert.Equal("False False True", string.Join(" ", StateManager.instance.initPlayers.Select(p => p.ishuman)));
+    }
+
+    [Fact]
+    public void SecondLaunchPrefillsThePlatesWithTheLastGroup()
+    {
+        string dir = LaunchTests.NewDir();
+        StartGame(AtPlates(dir, "ButtonExplorer"), new[] { "Anna", "Boris", "Robo" }, 3);
+
+        string shown = AtPlates(dir, "ButtonExplorer").Show();
+
+        Assert.Contains("Plate1/Name1 [input]: Anna", shown);
+        Assert.Contains("Plate2/Name2 [input]: Boris", shown);
+        Assert.Contains("Plate3/Name3 [input]: Robo", shown);
+        Assert.Equal(PlayerStateUI.PlayerStateEnum.Robot, GameObject.Find("Avatar3").GetComponent<PlayerStateUI>().myState);
+    }
+}

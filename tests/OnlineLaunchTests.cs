@@ -1,0 +1,83 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class OnlineLaunchTests
+{
+    static string Root(ContentServer server) { return "http://127.0.0.1:" + server.Port; }
+
+    // Runs a launch to the menu with standard error (engine and server logs) captured.
+    static string LaunchLogged(string dir, string webRoot)
+    {
+        TextWriter err = Console.Error;
+        StringWriter log = new StringWriter();
+        Console.SetError(log);
+        try { Assert.Contains("percents: 100%", LaunchTests.ShowAtMenu(LaunchTests.Launch(dir, webRoot))); }
+        finally { Console.SetError(err); }
+        return log.ToString();
+    }
+
+    [Fact]
+    public void OnlineLaunchStoresNewerContentAndTheNextOneDownloadsNothing()
+    {
+        ContentServer server = ContentServer.Start(0);
+        string dir = LaunchTests.NewDir();
+        try
+        {
+            Assert.Contains("getfile", LaunchLogged(dir, Root(server)));
+            Assert.Contains("Add explorer", Helper.Base64Decode(File.ReadAllText(Path.Combine(dir, "Texts.txt"))));
+            Assert.True(File.Exists(Path.Combine(dir, "Dialogs.txt")));
+            Assert.Equal("Tracks and trails", LaunchTests.Sql(dir, "SELECT titleSets FROM sets WHERE idSets=2147480002"));
+            Assert.NotEqual("0", LaunchTests.Sql(dir, "SELECT COUNT(*) FROM question WHERE idSets=2147480002"));
+            Assert.Equal(2, PlayerPrefs.GetInt("Texts", 0));
+            Assert.Equal(2, PlayerPrefs.GetInt("question", 0));
+            CommandRunner menu = new CommandRunner(TextWriter.Null);
+            foreach (string command in new[] { "click ButtonPlay", "click ButtonNewGame", "click ButtonExplorer" })
+                menu.Execute(command);
+            Assert.Contains("[dropdown]: Add explorer", menu.Show());
+            Assert.Equal("Grey wolf", LocaleManager.instance.enciclopedia.infoChapters[0].name);
+
+            string again = LaunchLogged(dir, Root(server));
+            Assert.Contains("checkfile&code_type=Texts", again);
+            Assert.DoesNotContain("getfile", again);
+        }
+        finally { server.Stop(); }
+    }
+
+    [Fact]
+    public void ServerVersionAtBuildVersionRemovesTheStoredCopy()
+    {
+        string data = LaunchTests.NewDir();
+        string source = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data");
+        foreach (string file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
+        {
+            string copy = data + file.Substring(source.Length).Replace("Texts.2.", "Texts.1.");
+            Directory.CreateDirectory(Path.GetDirectoryName(copy));
+            File.Copy(file, copy);
+        }
+        ContentServer newer = ContentServer.Start(0), older = ContentServer.Start(0, data);
+        string dir = LaunchTests.NewDir();
+        try
+        {
+            LaunchLogged(dir, Root(newer));
+            Assert.True(File.Exists(Path.Combine(dir, "Texts.txt")));
+            LaunchLogged(dir, Root(older));
+            Assert.False(File.Exists(Path.Combine(dir, "Texts.txt")));
+            Assert.Equal("Add player", LocaleManager.instance.mainTexts["add_player"]);
+        }
+        finally { newer.Stop(); older.Stop(); }
+    }
+
+    [Fact]
+    public void StoppedServerLaunchGoesOnOfflineWithTheBundledContent()
+    {
+        ContentServer server = ContentServer.Start(0);
+        server.Stop();
+        string dir = LaunchTests.NewDir();
+        LaunchLogged(dir, Root(server));
+        Assert.Equal(Enums.IsInternet.offline, StateManager.instance.isInternet);
+        Assert.False(File.Exists(Path.Combine(dir, "Texts.txt")));
+        Assert.Equal("Add player", LocaleManager.instance.mainTexts["add_player"]);
+    }
+}

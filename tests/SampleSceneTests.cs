@@ -1,0 +1,81 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using UnityEngine;
+using Xunit;
+
+public class SampleSceneTests
+{
+    // The launch has reached the menu; then the scene is opened as the editor opens one.
+    static CommandRunner Open(string scene, string wait)
+    {
+        CommandRunner run = LaunchTests.Launch(LaunchTests.NewDir());
+        LaunchTests.ShowAtMenu(run);
+        run.Execute("scene " + scene);
+        run.Execute("wait " + wait);
+        return run;
+    }
+
+    [Fact]
+    public void LocalHtmlOpensTheSamplePageThenTheTextOnTheWebViewObject()
+    {
+        CommandRunner run = Open("LocalHTML", "0.1");
+        run.Execute("click LoadFromFile");
+        Assert.Contains("WebView [web]: file://", run.Show());
+        run.Execute("click LoadFromText");
+        UniWebView[] views = GameObject.Find("WebView").GetComponents<UniWebView>();
+        Assert.EndsWith("/StreamingAssets/sample.html", views[0].url);
+        Assert.Equal(UnityEngine.Object.FindObjectOfType<LocalHTMLSceneManager>().htmlText, views[1].html);
+        Assert.True(views[1].visible && views[1].toolBarShow);
+    }
+
+    [Fact]
+    public void TopSceneCountsDownThenShowsTheWebView()
+    {
+        CommandRunner run = Open("TopScene", "1.1");
+        Assert.Contains("TopSceneManager/CountDown: Show web view in 9s", run.Show());
+        Assert.DoesNotContain("[web]", run.Show());
+        run.Execute("wait 9");
+        Assert.Contains("TopSceneManager/CountDown: Show web view in 0s", run.Show());
+        Assert.Contains("WebView [web]: file://", run.Show());
+    }
+
+    [Fact]
+    public void DebugTtsWritesTheVoiceListAsTheCodeDoes()
+    {
+        Assert.Contains("Voices: System.Collections.Generic.List`1[TTSManager+Locale]", Open("DebugTTS", "0.1").Show());
+    }
+
+    // TestWebRequestAndTheard reaches the server through http_proxy, which the player reads when it
+    // starts; this process started before the setting.
+    static string ShowTestWebRequest(int proxyPort)
+    {
+        Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + proxyPort);
+        WebRequest.DefaultWebProxy = WebRequest.GetSystemWebProxy();
+        return Open("TestWebRequest", "2").Show();
+    }
+
+    [Fact]
+    public void TestWebRequestShowsTheAnswerOrAbortsAThreadStillWaitingAfterASecond()
+    {
+        string data = LaunchTests.NewDir();
+        Directory.CreateDirectory(Path.Combine(data, "files", "en"));
+        File.WriteAllText(Path.Combine(data, "files", "en", "Total.3.txt"), "total");
+        ContentServer server = ContentServer.Start(0, data);
+        // A stopped (suspended) server: its port still takes the connection, nothing answers.
+        TcpListener stopped = new TcpListener(IPAddress.Loopback, 0);
+        stopped.Start();
+        try
+        {
+            Assert.Matches("TestWebRequest/DebugText: {\"file_hash\":\"\\w+\",\"version\":\"3\"} :  test Complete", ShowTestWebRequest(server.Port));
+            Assert.Contains("TestWebRequest/DebugText: Slow Internet test Complete", ShowTestWebRequest(((IPEndPoint)stopped.LocalEndpoint).Port));
+        }
+        finally
+        {
+            server.Stop();
+            stopped.Stop();
+            Environment.SetEnvironmentVariable("http_proxy", null);
+        }
+    }
+}
