@@ -65,13 +65,19 @@ public class CommandRunner
         GameObject go = Find(name);
         if (go == null)
             return;
-        // A Button's handler invokes onClick only while it is enabled and interactable, as in Unity.
+        // Press: for one frame the pointer is down on the object (a ray hit on its Collider), which
+        // becomes the selected one.
+        if (EventSystem.current != null)
+            EventSystem.current.SetSelectedGameObject(go);
+        EngineHost.PressPointer(go);
+        EngineHost.Frame();
+        // Release: the click reaches the UI only while an event system is on. A Button's handler
+        // invokes onClick only while it is enabled and interactable, as in Unity.
+        if (EventSystem.current == null)
+            return;
         foreach (MonoBehaviour handler in go.GetComponents<MonoBehaviour>())
             if (handler is IPointerClickHandler && handler.enabled)
                 ((IPointerClickHandler)handler).OnPointerClick(new PointerEventData(EventSystem.current));
-        EngineHost.PressPointer(go);
-        if (EventSystem.current != null)
-            EventSystem.current.SetSelectedGameObject(go);
     }
 
     void Key(string name)

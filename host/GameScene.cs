@@ -31,7 +31,7 @@ public static partial class GameScene
             "B:Nuts2:ChooseSideRight:SleepOneTurn Q C:Loose1Nuts S B:Nut:UseLadder:Turn>19 C:BackThree Q P:Pig E " +
             "C:Present2Nuts Q B:Nuts2:Sail:MoveBackTwo>23 C:MoveForwardThree S N E Q C:Loose2Nuts K E C:Present3Nuts " +
             "B:Nut:MoveForwardThree:MoveBackFour P:Hare C:SleepOneTurn S C:BackFour B:Nuts3:MoveForwardOne:MoveBackThree " +
-            "C:Present1Nuts C:BonusMove C:GetBonus Q E",
+            "C:Present1Nuts C:BonusMove C:Exchange Q E",
             "Q C:Present1Nuts P:Wolf E S",
             "E P:Wolf P:Bear K P:Hare P:Deer X P:Fox S P:Pig P:Duck C:Present2Nuts" },
     };
@@ -61,7 +61,7 @@ public static partial class GameScene
         camGo.transform.rotation = Quaternion.Euler(50, 0, 0);
         Add<Camera>(camGo);
         Add<AudioSource>(camGo);
-        Add<SoundChooser>(camGo).audioClips = new AudioClip[2];
+        Add<SoundChooser>(camGo).audioClips = new[] { new AudioClip { name = "ExplorerMusic" }, new AudioClip { name = "RescuerMusic" } };
         Add<Blur>(camGo);
         Add<BlurControl>(camGo).enabled = false;
         Add<BinocularControl>(camGo).enabled = false;
@@ -241,7 +241,8 @@ public static partial class GameScene
     {
         GameObject card = Obj(name, parent);
         card.transform.position = place;
-        Add<SpriteRenderer>(card).sprite = blank;
+        // Each card its own picture: a chance card shows the picture of its cell.
+        Add<SpriteRenderer>(card).sprite = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f));
         return card;
     }
 }

@@ -177,10 +177,11 @@ public static partial class GameScene
         }).ToArray();
         album.glitch = Img("Glitch", album.gameObject);
         Hidden(album.glitch.gameObject);
-        // A lost photo: a tap on the blocker fades the glitch and passes the turn, as the bot does it.
+        // A lost photo: a tap on the blocker fades the glitch in the open album (buttons blocked meanwhile);
+        // closing the album then passes the turn.
         album.clickBlocker = Img("ClickBlocker", album.gameObject);
         Add<Button>(album.clickBlocker.gameObject).onClick.AddListener(() =>
-            { album.clickBlocker.gameObject.SetActive(false); ui.ActivateLoosePhoto(); ui.ClosePanels(); });
+            { album.clickBlocker.gameObject.SetActive(false); ui.ActivateLoosePhoto(); });
         Hidden(album.clickBlocker.gameObject);
         Btn("AlbumCloseButton", album.gameObject, ui.ClosePanels);
 

@@ -16,6 +16,7 @@ public static class SampleScenes
         local.htmlText = "<html><body><h1>Hello from LoadFromText</h1></body></html>";
         Btn("LoadFromFile", manager, local.LoadFromFile);
         Btn("LoadFromText", manager, local.LoadFromText);
+        Add<UnityEngine.EventSystems.EventSystem>(Obj("EventSystem"));
     }
 
     // The countdown text, and the web view object that TopSceneManager switches on at 0.
