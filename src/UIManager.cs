@@ -661,7 +661,8 @@ public class UIManager : MonoBehaviour
         inGamePlayersPanel.innerPlates[GameManager.instance.currentPlayer.playerid].albumButton.GetComponent<ScaleAnimation>().Play();
 
         // The first time CheckPhotosNumber holds for a player, the album opens once, guarded by
-        // zooShown. On the second line it stays closed. Panels are not closed in this branch.
+        // zooShown. On the second line it stays closed. Panels are not closed in this branch; a bot
+        // closes the album by itself after two seconds, as it does a lost-photo album.
         if (GameManager.instance.CheckPhotosNumber())
         {
             if (!GameManager.instance.currentPlayer.zooShown)
@@ -671,6 +672,8 @@ public class UIManager : MonoBehaviour
                 if (!StateManager.instance.isSecondLine)
                 {
                     ShowPhotoAlbum(GameManager.instance.currentPlayer.playerid);
+                    if (!GameManager.instance.currentPlayer.ishuman)
+                        GameManager.instance.botManager.Invoke("HidePhotoAlbum", 2f);
                 }
             }
 

@@ -57,7 +57,7 @@ public class BotTests
         Player robo = gm.currentPlayer;
         CardUI card = gm.uiManager.card;
         // Its die stops by itself; the card of cell 1 opens and the bot presses an answer.
-        Until(run, g => card.correctStripe.gameObject.activeSelf);
+        Until(run, g => card.correctStripe.gameObject.activeInHierarchy);
         Assert.Equal(1, robo.waypoint.number);
         Assert.Equal(robo.playerIdDB.ToString(), LaunchTests.Sql(dir, "SELECT idPlayer FROM playerAnswer"));
         run.Execute("wait 5");
