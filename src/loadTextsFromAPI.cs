@@ -42,10 +42,10 @@ public class LoadTextsFromApi : MonoBehaviour
     private LaunchScreen launchScreen;
 
     /// <summary>
-    /// StartLoad uses these by index: 0 en, 1 ru, 2 se, 3 de, 4 by. Reordering changes which
+    /// StartLoad uses these by index: 0 en, 1 ru, 2 sv, 3 de, 4 by. Reordering changes which
     /// encyclopedia each slot fetches.
     /// </summary>
-    string[] Lang = { "en", "ru", "se", "de", "by" };
+    string[] Lang = { "en", "ru", "sv", "de", "by" };
 
     private List<string> hashList = new List<string>();
     private string authUser;

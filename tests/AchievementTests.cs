@@ -1,67 +1,47 @@
-using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Play;
 
 public class AchievementTests
 {
-    static void Run(CommandRunner run, params string[] commands)
-    {
-        foreach (string command in commands)
-            run.Execute(command);
-    }
-
-    static void Until(CommandRunner run, Func<bool> done)
-    {
-        for (int i = 0; i < 900 && !done(); i++)
-            run.Execute("wait 0.1");
-        Assert.True(done());
-    }
-
     static bool Loaded(string scene)
     {
         return SceneManager.GetSceneByName(scene).name != null;
     }
 
-    // Ann and Bob, two humans, on the main line; Ann's turn, the intro closed.
-    static GameManager NewGame(string dir)
+    // Ann and Bob's new game (Play.NewGame) at Ann's turn, the intro closed.
+    static GameManager AnnsTurn(CommandRunner run)
     {
-        CommandRunner run = LaunchTests.Launch(dir);
-        LaunchTests.ShowAtMenu(run);
-        Run(run, "click ButtonPlay", "click ButtonNewGame", "click ButtonExplorer", "click Players2",
-            "type Name1 Ann", "type Name2 Bob", "click ButtonStart");
-        GameManager gm = null;
-        Until(run, () => (gm = UnityEngine.Object.FindObjectOfType<GameManager>()) != null && gm.introPanel.activeSelf
-            && gm.cubeGenerator.GetComponent<Collider>().enabled);
+        GameManager gm = Until(run, g => g.introPanel.activeSelf && g.cubeGenerator.GetComponent<Collider>().enabled, tap: false);
         run.Execute("click IntroOkButton");
         return gm;
     }
 
     // Ann steps onto the question cell 1 and answers right.
-    static void AnswerRight(CommandRunner run, GameManager gm)
+    static void AnswerRight(CommandRunner run)
     {
         Run(run, "click MoveField", "type MoveField +1");
-        Until(run, () => gm.uiManager.card.okButton.gameObject.activeInHierarchy && gm.uiManager.card.okButton.enabled);
+        Until(run, g => g.uiManager.card.okButton.gameObject.activeInHierarchy && g.uiManager.card.okButton.enabled, tap: false);
         run.Execute("click RightAnswer");
-        Until(run, () => Loaded("SingleAchievement"));
+        Until(run, g => Loaded("SingleAchievement"), tap: false);
         run.Execute("wait 2");
     }
 
     [Fact]
     public void AFirstRightAnswerShowsItsAchievementAndClosingItGoesOn()
     {
-        CommandRunner run = new CommandRunner(TextWriter.Null);
-        GameManager gm = NewGame(LaunchTests.NewDir());
-        AnswerRight(run, gm);
+        CommandRunner run = NewGame();
+        GameManager gm = AnnsTurn(run);
+        AnswerRight(run);
         string shown = run.Show();
         Assert.Contains("SingleAchievement/PanelAchievements/PlayerName: Ann", shown);
         Assert.Contains("SingleAchievement/PanelAchievements/AchievementText: Answer your first question right", shown);
         Assert.True(GameObject.Find("Medal1").activeSelf);
         run.Execute("click AchievementOkButton");
-        Until(run, () => gm.currentPlayer.Playername == "Bob" && gm.cubeGenerator.GetComponent<Collider>().enabled);
+        Until(run, g => g.currentPlayer.Playername == "Bob" && g.cubeGenerator.GetComponent<Collider>().enabled, tap: false);
         Assert.False(Loaded("SingleAchievement"));
         Assert.Equal(1f, Time.timeScale);
         Assert.True(gm.players[0].achievement.gotAchievements[(int)AchievementManager.AchiementsType.Answer1]);
@@ -70,19 +50,19 @@ public class AchievementTests
     [Fact]
     public void AThirdAchievementShowsTheLevelAndThePlateItsStars()
     {
-        CommandRunner run = new CommandRunner(TextWriter.Null);
-        GameManager gm = NewGame(LaunchTests.NewDir());
+        CommandRunner run = NewGame();
+        GameManager gm = AnnsTurn(run);
         // The backpack and the album, each opened and closed, then a right answer.
         foreach (string panel in new[] { "Backpack", "Album" })
         {
             Run(run, "click Plate0/" + panel + "Button", "click " + panel + "CloseButton");
-            Until(run, () => Loaded("SingleAchievement"));
+            Until(run, g => Loaded("SingleAchievement"), tap: false);
             Run(run, "wait 2", "click AchievementOkButton");
             Assert.False(Loaded("LevelGot"));
         }
-        AnswerRight(run, gm);
+        AnswerRight(run);
         run.Execute("click AchievementOkButton");
-        Until(run, () => Loaded("LevelGot"));
+        Until(run, g => Loaded("LevelGot"), tap: false);
         run.Execute("wait 2");
         Assert.Contains("LevelGot/LevelName: Newbie", run.Show());
         Assert.Equal(new[] { true, false, false, false, false }, GameObject.Find("LevelGot").GetComponent<GotLevelUI>().stars.Select(s => s.activeSelf));
@@ -95,10 +75,9 @@ public class AchievementTests
     [Fact]
     public void TheAchievementsScreenFromTheMenuListsTheStoredPlayersWithTheirPlates()
     {
-        string dir = LaunchTests.NewDir();
-        CommandRunner run = LaunchTests.Launch(dir);
-        LaunchTests.ShowAtMenu(run);
-        LaunchTests.Sql(dir, "INSERT INTO player (namePlayer) VALUES ('Bob'); INSERT INTO player (namePlayer) VALUES ('Ann')");
+        string dir = NewDir();
+        CommandRunner run = AtMenu(dir);
+        Sql(dir, "INSERT INTO player (namePlayer) VALUES ('Bob'); INSERT INTO player (namePlayer) VALUES ('Ann')");
         foreach (int id in new[] { 1, 2 })
         {
             AchievementManager.Achievement a = new AchievementManager.Achievement { idDbPlayer = id, playerName = id == 1 ? "Bob" : "Ann" };
@@ -127,8 +106,7 @@ public class AchievementTests
     [Fact]
     public void TheEncyclopediaShowsAChapterAndClosesBackToTheMenu()
     {
-        CommandRunner run = LaunchTests.Launch(LaunchTests.NewDir());
-        LaunchTests.ShowAtMenu(run);
+        CommandRunner run = AtMenu();
         Run(run, "click ButtonEncyclopedia", "wait 1");
         string shown = run.Show();
         Assert.Contains("Enciclopedia/InfoPanel/Name: Wolf", shown);

@@ -1,42 +1,16 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 using static WayPoint.BonusType;
+using static Play;
 
 // Chance cards, bonus cells with the backpack, and the cat in the sack (issue 7).
 public class ChanceBonusCatTests
 {
-    readonly CommandRunner run = new CommandRunner(TextWriter.Null);
+    CommandRunner run;
     GameManager gm;
     Player ann, bob;
-
-    void Run(params string[] commands)
-    {
-        foreach (string command in commands)
-            run.Execute(command);
-    }
-
-    // Frames until done; an achievement on the way is tapped away, as a player does.
-    void Until(Func<bool> done)
-    {
-        for (int i = 0; i < 900 && !done(); i++)
-        {
-            foreach (string ok in new[] { "AchievementOkButton", "LevelOkButton" })
-                if (GameObject.Find(ok) != null)
-                    run.Execute("click " + ok);
-            run.Execute("wait 0.1");
-        }
-        Assert.True(done());
-    }
-
-    // The turn is over: the die spins for whoever moves next.
-    bool DieSpins()
-    {
-        return gm.cubeGenerator.gameObject.activeInHierarchy && !gm.cubeGenerator.moveAllowed
-            && gm.cubeGenerator.GetComponent<Collider>().enabled;
-    }
 
     // Ann and Bob start a game; Ann, put on cell `from` with the given stickers, types a move of `steps`.
     void AnnMoves(int from, int steps, params WayPoint.BonusType[] stickers)
@@ -46,41 +20,37 @@ public class ChanceBonusCatTests
 
     void NewGame(string line, int from, int steps, params WayPoint.BonusType[] stickers)
     {
-        LaunchTests.Launch(LaunchTests.NewDir());
-        LaunchTests.ShowAtMenu(run);
-        Run("click ButtonPlay", "click ButtonNewGame", "click " + line, "click Players2",
-            "type Name1 Ann", "type Name2 Bob", "click ButtonStart");
-        Until(() => GameManager.isActive && GameManager.instance.introPanel.activeSelf);
-        gm = GameManager.instance;
+        run = Play.NewGame(line: line);
+        gm = Until(run, g => g.introPanel.activeSelf);
         ann = gm.players[0];
         bob = gm.players[1];
         ann.waypoint = gm.field.wayPoints[from];
         ann.backpack.stickers.AddRange(stickers);
-        Run("click IntroOkButton");
-        Until(DieSpins);
+        Run(run, "click IntroOkButton");
+        Until(run, DieSpins);
         if (steps > 0)
-            Run("click MoveField", "type MoveField +" + steps);
+            Run(run, "click MoveField", "type MoveField +" + steps);
     }
 
     // Taps every chance card on the way until the turn is over.
     void PlayOut()
     {
-        Until(() => { if (gm.uiManager.panelChance.gameObject.activeSelf) run.Execute("click ChancePanel"); return DieSpins(); });
+        Until(run, g => { if (g.uiManager.panelChance.gameObject.activeSelf) run.Execute("click ChancePanel"); return DieSpins(g); });
     }
 
     [Fact]
     public void AChanceCardShowsItsCellAndItsTapRunsTheEffect()
     {
         AnnMoves(0, 2);
-        Until(() => gm.uiManager.panelChance.gameObject.activeSelf);
+        Until(run, g => g.uiManager.panelChance.gameObject.activeSelf);
         Assert.Contains("ChancePanel/ChanceText: A friendly squirrel gives you a sticker for your backpack!", run.Show());
         Assert.Same(gm.field.pl.frontCardsSprites[2].GetComponent<SpriteRenderer>().sprite, gm.uiManager.panelChance.chancePic.sprite);
         InnerPlate plate = gm.uiManager.inGamePlayersPanel.innerPlates[0];
-        Run("click ChancePanel");
+        Run(run, "click ChancePanel");
         // The sticker flies into Ann's backpack: the plate's count goes up with a pulse, then the turn passes.
-        Until(() => plate.backSackButton.transform.localScale.x > 1);
+        Until(run, g => plate.backSackButton.transform.localScale.x > 1);
         Assert.Equal("1", plate.backSackNumber.text);
-        Until(DieSpins);
+        Until(run, DieSpins);
         Assert.Same(bob, gm.currentPlayer);
         Assert.Single(ann.backpack.stickers);
     }
@@ -124,13 +94,13 @@ public class ChanceBonusCatTests
     public void ABonusCellWithTheNeededStickerSpendsItAndRunsTheAction()
     {
         AnnMoves(0, 4, Compass);
-        Until(() => gm.uiManager.bonusActionPanel.gameObject.activeSelf);
+        Until(run, g => g.uiManager.bonusActionPanel.gameObject.activeSelf);
         Assert.Contains("BonusPanel/BonusText: The path splits into many trails. Use your compass and move one cell forward!", run.Show());
         // The backpack opens beside the card with the compass marked green.
         Assert.True(gm.uiManager.backpack.innerStickers[0].circleGreen.gameObject.activeInHierarchy);
-        Run("click BonusPanel");
+        Run(run, "click BonusPanel");
         Assert.Empty(ann.backpack.stickers);
-        Until(() => gm.uiManager.cat.gameObject.activeSelf);
+        Until(run, g => g.uiManager.cat.gameObject.activeSelf);
         Assert.Equal(5, ann.waypoint.number);
     }
 
@@ -138,14 +108,14 @@ public class ChanceBonusCatTests
     public void WithoutTheStickerTheCardFlipsToThePenaltyAndASecondTapAppliesIt()
     {
         AnnMoves(0, 4);
-        Until(() => gm.uiManager.bonusActionPanel.gameObject.activeSelf);
+        Until(run, g => g.uiManager.bonusActionPanel.gameObject.activeSelf);
         Assert.True(gm.uiManager.backpack.innerStickers[0].circleRed.gameObject.activeInHierarchy);
-        Run("click BonusPanel");
+        Run(run, "click BonusPanel");
         Assert.Contains("BonusPanel/BonusText: Without a compass you get lost. Go back one cell.", run.Show());
-        Run("click BonusPanel");   // not heard while the card flips
+        Run(run, "click BonusPanel");   // not heard while the card flips
         Assert.True(gm.uiManager.bonusActionPanel.gameObject.activeSelf);
-        Run("wait 1", "click BonusPanel");
-        Until(DieSpins);
+        Run(run, "wait 1", "click BonusPanel");
+        Until(run, DieSpins);
         Assert.Equal(3, ann.waypoint.number);
         Assert.Same(bob, gm.currentPlayer);
     }
@@ -156,9 +126,9 @@ public class ChanceBonusCatTests
     public void PenaltiesThatChangeThePlayersState(int cell, Player.CurrentState state)
     {
         AnnMoves(cell - 1, 1);
-        Until(() => gm.uiManager.bonusActionPanel.gameObject.activeSelf);
-        Run("click BonusPanel", "wait 1", "click BonusPanel");
-        Until(DieSpins);
+        Until(run, g => g.uiManager.bonusActionPanel.gameObject.activeSelf);
+        Run(run, "click BonusPanel", "wait 1", "click BonusPanel");
+        Until(run, DieSpins);
         Assert.Equal(state, ann.state);
         Assert.Equal(cell, ann.waypoint.number);
     }
@@ -170,9 +140,9 @@ public class ChanceBonusCatTests
     public void BonusActionsMoveTheToken(int cell, WayPoint.BonusType sticker, int end)
     {
         AnnMoves(cell - 1, 1, sticker);
-        Until(() => gm.uiManager.bonusActionPanel.gameObject.activeSelf);
-        Run("click BonusPanel");
-        Until(() => ann.waypoint.number == end && (gm.uiManager.panelChance.gameObject.activeSelf || gm.uiManager.card.gameObject.activeSelf));
+        Until(run, g => g.uiManager.bonusActionPanel.gameObject.activeSelf);
+        Run(run, "click BonusPanel");
+        Until(run, g => ann.waypoint.number == end && (g.uiManager.panelChance.gameObject.activeSelf || g.uiManager.card.gameObject.activeSelf));
         Assert.Empty(ann.backpack.stickers);
     }
 
@@ -181,9 +151,9 @@ public class ChanceBonusCatTests
     public void TappingTheMarkedStickerSpendsItLikeTheCard()
     {
         AnnMoves(9, 1, Torch, Torch);
-        Until(() => gm.uiManager.bonusActionPanel.gameObject.activeSelf);
-        Run("click Sticker(Clone)#3");
-        Until(DieSpins);
+        Until(run, g => g.uiManager.bonusActionPanel.gameObject.activeSelf);
+        Run(run, "click Sticker(Clone)#3");
+        Until(run, DieSpins);
         Assert.Equal(Torch, Assert.Single(ann.backpack.stickers));
         Assert.Equal(Player.CurrentState.MovingLeft, ann.state);
         Assert.Same(bob, gm.currentPlayer);
@@ -193,14 +163,14 @@ public class ChanceBonusCatTests
     public void ThePlateOpensTheBackpackWithCountsAndDescriptionsAndClosingItEarnsTheAchievement()
     {
         AnnMoves(0, 0, Compass, Compass, Net);
-        Run("click Plate0/BackpackButton");
+        Run(run, "click Plate0/BackpackButton");
         BackPackUI pack = gm.uiManager.backpack;
         Assert.Equal(new[] { "2", "1" }, pack.innerStickers.Where(s => s.indexImage.activeSelf).Select(s => s.indexNumber.text));
-        Run("click Sticker(Clone)#7");
+        Run(run, "click Sticker(Clone)#7");
         Assert.Contains("Sticker(Clone)/Description/Text: Catches butterflies without hurting them.", run.Show());
-        Run("click Sticker(Clone)#7");
+        Run(run, "click Sticker(Clone)#7");
         Assert.False(pack.innerStickers[6].descriptionPanel.activeSelf);
-        Run("click BackpackCloseButton", "wait 0.5");
+        Run(run, "click BackpackCloseButton", "wait 0.5");
         Assert.Contains("scenes: Game, SingleAchievement", run.Show());
         Assert.True(ann.achievement.gotAchievements[(int)AchievementManager.AchiementsType.Backsack]);
     }
@@ -209,14 +179,14 @@ public class ChanceBonusCatTests
     public void ACatInTheSackDrawsThreeOutcomesAndClosingThePickedSackRunsIt()
     {
         AnnMoves(0, 5, Net);
-        Until(() => gm.uiManager.cat.gameObject.activeSelf);
+        Until(run, g => g.uiManager.cat.gameObject.activeSelf);
         Assert.Equal(3, gm.cats.Distinct().Count());
         Assert.All(gm.cats, cat => Assert.InRange((int)cat, 1, 6));   // the main line's outcomes
-        Run("click Sack1", "wait 2");
+        Run(run, "click Sack1", "wait 2");
         WayPoint.CatInTheSackType picked = gm.cats[1];
         Assert.Contains("Sack1/Text: " + Locale.GetLocalizedDialog("Cat in sack penalty " + ((int)picked + 1)), run.Show());
-        Run("click CatCloseButton");
-        Until(DieSpins);
+        Run(run, "click CatCloseButton");
+        Until(run, DieSpins);
         // By outcome: sleep, bonus move, photo, sticker, lose the sticker, nothing.
         Func<bool>[] done = { null, () => ann.state == Player.CurrentState.Sleeping, () => gm.currentPlayer == ann,
             () => ann.album.photocards.Count == 1, () => ann.backpack.stickers.Count == 2,
@@ -231,11 +201,11 @@ public class ChanceBonusCatTests
     public void RescuerSacksGiveNutsOrStepsForward(WayPoint.CatInTheSackType cat, int cell, int nuts)
     {
         NewGame("ButtonRescuer", 0, 5);
-        Until(() => gm.uiManager.cat.gameObject.activeSelf);
+        Until(run, g => g.uiManager.cat.gameObject.activeSelf);
         Assert.All(gm.cats, c => Assert.Contains((int)c, new[] { 1, 2, 6, 7, 8, 11, 12 }));
         gm.cats[0] = cat;
-        Run("click Sack0", "wait 2", "click CatCloseButton");
-        Until(DieSpins);
+        Run(run, "click Sack0", "wait 2", "click CatCloseButton");
+        Until(run, DieSpins);
         Assert.Equal(cell, ann.waypoint.number);
         Assert.Equal(nuts, ann.backpack.stickers.Count);
     }

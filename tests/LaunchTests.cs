@@ -1,49 +1,9 @@
-using System;
-using System.IO;
-using Mono.Data.Sqlite;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class LaunchTests
 {
-    // A fresh device: its own persistentDataPath, no network unless a web root is given.
-    public static CommandRunner Launch(string dir, string webRoot = null)
-    {
-        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dir);
-        Environment.SetEnvironmentVariable("UNITY_WEB_ROOT", webRoot);
-        CommandRunner.Boot();
-        return new CommandRunner(TextWriter.Null);
-    }
-
-    public static string NewDir()
-    {
-        string dir = Path.Combine(Path.GetTempPath(), "fq-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(dir);
-        return dir;
-    }
-
-    // What `show` prints once the menu scene has loaded, while the launch screen fades out.
-    public static string ShowAtMenu(CommandRunner run)
-    {
-        string shown = run.Show();
-        for (int i = 0; i < 60 && !shown.Contains("MainMenu"); i++)
-        {
-            run.Execute("wait 0.5");
-            shown = run.Show();
-        }
-        return shown;
-    }
-
-    public static string Sql(string dir, string sql)
-    {
-        using (SqliteConnection c = new SqliteConnection("Data Source=" + Path.Combine(dir, "db_v2.db")))
-        {
-            c.Open();
-            using (SqliteCommand cmd = new SqliteCommand(sql, c))
-                return Convert.ToString(cmd.ExecuteScalar());
-        }
-    }
-
     [Fact]
     public void OfflineLaunchPreparesTheDatabaseAndReachesTheMenu()
     {

@@ -1,15 +1,15 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class MenuTests
 {
     // Launches on dir and walks the menu to the player plates of the given line (past the saved-game prompt if any).
     static CommandRunner AtPlates(string dir, string line)
     {
-        CommandRunner run = LaunchTests.Launch(dir);
-        LaunchTests.ShowAtMenu(run);
-        Do(run, "click ButtonPlay", "click ButtonNewGame", "click ButtonSavedNew", "click " + line, "wait 1");
+        CommandRunner run = AtMenu(dir);
+        Run(run, "click ButtonPlay", "click ButtonNewGame", "click ButtonSavedNew", "click " + line, "wait 1");
         return run;
     }
 
@@ -18,35 +18,29 @@ public class MenuTests
     {
         run.Execute("click Players" + names.Length);
         foreach (int r in robots)
-            Do(run, "click Avatar" + r, "wait 1", "click Avatar" + r, "wait 1");
+            Run(run, "click Avatar" + r, "wait 1", "click Avatar" + r, "wait 1");
         for (int i = 0; i < names.Length; i++)
             run.Execute("type Name" + (i + 1) + " " + names[i]);
         run.Execute("click ButtonStart");
     }
 
-    static void Do(CommandRunner run, params string[] commands)
-    {
-        foreach (string c in commands)
-            run.Execute(c);
-    }
-
     [Fact]
     public void NewGameForTwoHumansAndAComputerReachesTheGame()
     {
-        string dir = LaunchTests.NewDir();
+        string dir = NewDir();
         CommandRunner run = AtPlates(dir, "ButtonExplorer");
         StartGame(run, new[] { "Anna", "Boris", "Robo" }, 3);
         run.Execute("wait 2");
 
         Assert.Contains("scenes: Game", run.Show());
-        Assert.Equal("Anna:0 Boris:0 Robo:2", LaunchTests.Sql(dir, "SELECT group_concat(namePlayer || ':' || sex, ' ') FROM player"));
-        Assert.Equal("1 2 3 0", LaunchTests.Sql(dir, "SELECT playerIdOne || ' ' || playerIdTwo || ' ' || playerIdThree || ' ' || typeGame FROM game WHERE endGame=0"));
+        Assert.Equal("Anna:0 Boris:0 Robo:2", Sql(dir, "SELECT group_concat(namePlayer || ':' || sex, ' ') FROM player"));
+        Assert.Equal("1 2 3 0", Sql(dir, "SELECT playerIdOne || ' ' || playerIdTwo || ' ' || playerIdThree || ' ' || typeGame FROM game WHERE endGame=0"));
     }
 
     [Fact]
     public void AnEmptyNameStopsTheStartWithTheErrorBorder()
     {
-        string dir = LaunchTests.NewDir();
+        string dir = NewDir();
         CommandRunner run = AtPlates(dir, "ButtonExplorer");
         StartGame(run, new[] { "Anna", "" });
         run.Execute("wait 4");
@@ -54,21 +48,20 @@ public class MenuTests
         Assert.Contains("scenes: MainMenu", run.Show());
         Assert.NotNull(GameObject.Find("Error2"));
         Assert.Null(GameObject.Find("Error1"));
-        Assert.Equal("0", LaunchTests.Sql(dir, "SELECT COUNT(*) FROM game"));
+        Assert.Equal("0", Sql(dir, "SELECT COUNT(*) FROM game"));
     }
 
     [Fact]
     public void ContinueAfterQuittingMidGameBringsBackPlayersLineAndTurn()
     {
-        string dir = LaunchTests.NewDir();
+        string dir = NewDir();
         CommandRunner run = AtPlates(dir, "ButtonRescuer");
         StartGame(run, new[] { "Robo", "Bot", "Anna" }, 1, 2);
-        Do(run, "wait 10", "click IntroOkButton", "wait 60");
-        string turn = LaunchTests.Sql(dir, "SELECT turnPlayer FROM game WHERE endGame=0");
+        Run(run, "wait 10", "click IntroOkButton", "wait 60");
+        string turn = Sql(dir, "SELECT turnPlayer FROM game WHERE endGame=0");
 
-        run = LaunchTests.Launch(dir);
-        LaunchTests.ShowAtMenu(run);
-        Do(run, "click ButtonPlay", "click ButtonContinue", "wait 1");
+        run = AtMenu(dir);
+        Run(run, "click ButtonPlay", "click ButtonContinue", "wait 1");
 
         Assert.Contains("scenes: Game", run.Show());
         Assert.True(StateManager.instance.isSecondLine);
@@ -80,7 +73,7 @@ public class MenuTests
     [Fact]
     public void SecondLaunchPrefillsThePlatesWithTheLastGroup()
     {
-        string dir = LaunchTests.NewDir();
+        string dir = NewDir();
         StartGame(AtPlates(dir, "ButtonExplorer"), new[] { "Anna", "Boris", "Robo" }, 3);
 
         string shown = AtPlates(dir, "ButtonExplorer").Show();

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class OnlineLaunchTests
 {
@@ -10,31 +11,25 @@ public class OnlineLaunchTests
     // Runs a launch to the menu with standard error (engine and server logs) captured.
     static string LaunchLogged(string dir, string webRoot)
     {
-        TextWriter err = Console.Error;
-        StringWriter log = new StringWriter();
-        Console.SetError(log);
-        try { Assert.Contains("percents: 100%", LaunchTests.ShowAtMenu(LaunchTests.Launch(dir, webRoot))); }
-        finally { Console.SetError(err); }
-        return log.ToString();
+        return ErrorLog(() => Assert.Contains("percents: 100%", ShowAtMenu(Launch(dir, webRoot))));
     }
 
     [Fact]
     public void OnlineLaunchStoresNewerContentAndTheNextOneDownloadsNothing()
     {
         ContentServer server = ContentServer.Start(0);
-        string dir = LaunchTests.NewDir();
+        string dir = NewDir();
         try
         {
             Assert.Contains("getfile", LaunchLogged(dir, Root(server)));
             Assert.Contains("Add explorer", Helper.Base64Decode(File.ReadAllText(Path.Combine(dir, "Texts.txt"))));
             Assert.True(File.Exists(Path.Combine(dir, "Dialogs.txt")));
-            Assert.Equal("Tracks and trails", LaunchTests.Sql(dir, "SELECT titleSets FROM sets WHERE idSets=2147480002"));
-            Assert.NotEqual("0", LaunchTests.Sql(dir, "SELECT COUNT(*) FROM question WHERE idSets=2147480002"));
+            Assert.Equal("Tracks and trails", Sql(dir, "SELECT titleSets FROM sets WHERE idSets=2147480002"));
+            Assert.NotEqual("0", Sql(dir, "SELECT COUNT(*) FROM question WHERE idSets=2147480002"));
             Assert.Equal(2, PlayerPrefs.GetInt("Texts", 0));
             Assert.Equal(2, PlayerPrefs.GetInt("question", 0));
             CommandRunner menu = new CommandRunner(TextWriter.Null);
-            foreach (string command in new[] { "click ButtonPlay", "click ButtonNewGame", "click ButtonExplorer" })
-                menu.Execute(command);
+            Run(menu, "click ButtonPlay", "click ButtonNewGame", "click ButtonExplorer");
             Assert.Contains("[dropdown]: Add explorer", menu.Show());
             Assert.Equal("Grey wolf", LocaleManager.instance.enciclopedia.infoChapters[0].name);
 
@@ -48,7 +43,7 @@ public class OnlineLaunchTests
     [Fact]
     public void ServerVersionAtBuildVersionRemovesTheStoredCopy()
     {
-        string data = LaunchTests.NewDir();
+        string data = NewDir();
         string source = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data");
         foreach (string file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
         {
@@ -57,7 +52,7 @@ public class OnlineLaunchTests
             File.Copy(file, copy);
         }
         ContentServer newer = ContentServer.Start(0), older = ContentServer.Start(0, data);
-        string dir = LaunchTests.NewDir();
+        string dir = NewDir();
         try
         {
             LaunchLogged(dir, Root(newer));
@@ -74,7 +69,7 @@ public class OnlineLaunchTests
     {
         ContentServer server = ContentServer.Start(0);
         server.Stop();
-        string dir = LaunchTests.NewDir();
+        string dir = NewDir();
         LaunchLogged(dir, Root(server));
         Assert.Equal(Enums.IsInternet.offline, StateManager.instance.isInternet);
         Assert.False(File.Exists(Path.Combine(dir, "Texts.txt")));

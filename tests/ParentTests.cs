@@ -2,15 +2,10 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class ParentTests
 {
-    static void Run(CommandRunner run, params string[] commands)
-    {
-        foreach (string command in commands)
-            run.Execute(command);
-    }
-
     // The sum on the gate, read as a parent reads it.
     static int Sum(CommandRunner run)
     {
@@ -35,8 +30,7 @@ public class ParentTests
 
     static CommandRunner Parents(string dir, string webRoot)
     {
-        CommandRunner run = LaunchTests.Launch(dir, webRoot);
-        LaunchTests.ShowAtMenu(run);
+        CommandRunner run = AtMenu(dir, webRoot);
         Gate(run);
         return run;
     }
@@ -44,8 +38,7 @@ public class ParentTests
     [Fact]
     public void TheGateOpensTheParentsAreaOnlyForTheRightSum()
     {
-        CommandRunner run = LaunchTests.Launch(LaunchTests.NewDir());
-        LaunchTests.ShowAtMenu(run);
+        CommandRunner run = AtMenu();
         Run(run, "wait 1", "click ButtonParents");
         int sum = Sum(run);
         int wrong = sum == 99 ? 98 : sum + 1;
@@ -61,9 +54,8 @@ public class ParentTests
     [Fact]
     public void StatisticsShowThePlayerTheGameAndTheChosenAnswer()
     {
-        string dir = LaunchTests.NewDir();
-        CommandRunner run = LaunchTests.Launch(dir);
-        LaunchTests.ShowAtMenu(run);
+        string dir = NewDir();
+        CommandRunner run = AtMenu(dir);
         // What a game stores: the player, the game, an answer (the first wrong one chosen).
         SqliteManager db = SqliteManager.instance;
         db.InsertPlayerName("Ann");
@@ -80,7 +72,7 @@ public class ParentTests
         Run(run, "click RowPlayer(Clone)/ButtonDetails", "click ButtonLastGame");
         shown = run.Show();
         Assert.Contains("StatisticsGames/PlayerName: Ann", shown);
-        Assert.Contains("RowGame(Clone)/Set: " + LaunchTests.Sql(dir, "SELECT titleSets FROM sets WHERE idSets=" + db.GetActiveIdSets()), shown);
+        Assert.Contains("RowGame(Clone)/Set: " + Sql(dir, "SELECT titleSets FROM sets WHERE idSets=" + db.GetActiveIdSets()), shown);
         Assert.Contains("RowGame(Clone)/Questions: 1", shown);
         Run(run, "click RowGame(Clone)/ButtonDetails");
         shown = run.Show();
@@ -105,12 +97,12 @@ public class ParentTests
         ContentServer server = ContentServer.Start(0);
         try
         {
-            string dir = LaunchTests.NewDir();
+            string dir = NewDir();
             CommandRunner run = Download(dir, server);
             UniWebView view = GameObject.Find("WebView").GetComponent<UniWebView>();
             Assert.Contains("customquest.php?sets_page&setup_ids=101_1;", view.url);
             Assert.Contains("Birds of the forest (4 questions) installed", view.html);
-            Assert.Equal("4", LaunchTests.Sql(dir, "SELECT COUNT(*) FROM question WHERE idSets=101"));
+            Assert.Equal("4", Sql(dir, "SELECT COUNT(*) FROM question WHERE idSets=101"));
             Run(run, "click ButtonSets");
             Assert.Contains("RowSet(Clone)/Title: Birds of the forest", run.Show());
         }
@@ -123,7 +115,7 @@ public class ParentTests
         ContentServer server = ContentServer.Start(0);
         try
         {
-            CommandRunner run = Download(LaunchTests.NewDir(), server);
+            CommandRunner run = Download(NewDir(), server);
             Run(run, "click ButtonSets");
             ElementSets birds = EngineHost.AllLiveObjects().Select(g => g.GetComponent<ElementSets>()).Single(s => s != null && s.idSets == 101);
             // Its row is the last of the same-named rows, which `click` cannot tell apart.
@@ -131,7 +123,7 @@ public class ParentTests
             Run(run, "click DialogAccept");
             Assert.Same(birds.sprChecked[1], birds.btnSet.image.sprite);
             Run(run, "click ButtonHome");
-            LaunchTests.ShowAtMenu(run);
+            ShowAtMenu(run);
             Run(run, "wait 1", "click ButtonPlay", "click ButtonNewGame", "click ButtonExplorer", "type Name1 Ann",
                 "type Name2 Bob", "click ButtonStart", "wait 8", "click MoveField", "type MoveField +1", "wait 4");
             // Set 101's one super-easy question (the bundled set asks it too, answered "An owl").

@@ -1,50 +1,29 @@
-using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class QuestionTests
 {
-    static GameManager Until(CommandRunner run, Func<GameManager, bool> done)
-    {
-        for (int i = 0; i < 900; i++)
-        {
-            GameManager gm = UnityEngine.Object.FindObjectOfType<GameManager>();
-            if (gm != null && done(gm))
-                return gm;
-            // An achievement on the way waits for its tap, as a player gives it.
-            if (GameObject.Find("AchievementOkButton") != null)
-                run.Execute("click AchievementOkButton");
-            run.Execute("wait 0.1");
-        }
-        throw new TimeoutException();
-    }
-
     // Ann and Bob start a game from the menu; Ann types her move onto a question cell and the card fades in.
-    static CommandRunner AnnOnAQuestion(string dir, string line = "ButtonExplorer", int steps = 1)
+    static CommandRunner AnnOnAQuestion(string dir = null, string line = "ButtonExplorer", int steps = 1)
     {
-        CommandRunner run = LaunchTests.Launch(dir);
-        LaunchTests.ShowAtMenu(run);
-        foreach (string c in new[] { "click ButtonPlay", "click ButtonNewGame", "click " + line, "click Players2",
-            "type Name1 Ann", "type Name2 Bob", "click ButtonStart" })
-            run.Execute(c);
+        CommandRunner run = NewGame(dir, line);
         Until(run, gm => gm.cubeGenerator.gameObject.activeInHierarchy && gm.cubeGenerator.GetComponent<Collider>().enabled);
-        run.Execute("click MoveField");
-        run.Execute("type MoveField +" + steps);
+        Run(run, "click MoveField", "type MoveField +" + steps);
         Until(run, gm => gm.uiManager.card.gameObject.activeSelf && gm.uiManager.card.GetComponent<CanvasGroup>().alpha >= 1);
         return run;
     }
 
     static string Answer(string dir, string column)
     {
-        return LaunchTests.Sql(dir, "SELECT group_concat(idQuestion || ':' || idPlayer || ':' || idGame || ':' || " + column + ", ' ') FROM playerAnswer");
+        return Sql(dir, "SELECT group_concat(idQuestion || ':' || idPlayer || ':' || idGame || ':' || " + column + ", ' ') FROM playerAnswer");
     }
 
     [Fact]
     public void ARightAnswerIsRecordedAndPaysABonusStickerIntoTheBackpack()
     {
-        string dir = LaunchTests.NewDir();
+        string dir = NewDir();
         CommandRunner run = AnnOnAQuestion(dir);
         GameManager gm = UnityEngine.Object.FindObjectOfType<GameManager>();
         Player ann = gm.currentPlayer;
@@ -64,7 +43,7 @@ public class QuestionTests
     [Fact]
     public void AWrongAnswerIsRecordedShowsTheRightOneAndTheCloseButtonPassesTheTurn()
     {
-        string dir = LaunchTests.NewDir();
+        string dir = NewDir();
         CommandRunner run = AnnOnAQuestion(dir);
         GameManager gm = UnityEngine.Object.FindObjectOfType<GameManager>();
         Player ann = gm.currentPlayer;
@@ -84,18 +63,9 @@ public class QuestionTests
     [Fact]
     public void TheSoundButtonsSpeakTheirTextsMarkTheQuestionReadAndAnotherClickStopsTheSpeech()
     {
-        CommandRunner run = AnnOnAQuestion(LaunchTests.NewDir());
+        CommandRunner run = AnnOnAQuestion();
         CardUI card = UnityEngine.Object.FindObjectOfType<GameManager>().uiManager.card;
-        TextWriter err = Console.Error;
-        StringWriter log = new StringWriter();
-        Console.SetError(log);
-        try
-        {
-            foreach (string c in new[] { "click QuestionSound", "click RightAnswer/Sound", "click WrongAnswer2" })
-                run.Execute(c);
-        }
-        finally { Console.SetError(err); }
-        string said = log.ToString();
+        string said = ErrorLog(() => Run(run, "click QuestionSound", "click RightAnswer/Sound", "click WrongAnswer2"));
         Assert.Contains("TTS: " + card.questionText.text, said);
         Assert.Contains("TTS: " + card.okButtonText.text, said);
         Assert.Contains("questions_correct=False, questions_read=True}", said);
@@ -106,7 +76,7 @@ public class QuestionTests
     [Fact]
     public void OnTheSecondLineAWrongSuperQuestionCostsTwoNuts()
     {
-        CommandRunner run = AnnOnAQuestion(LaunchTests.NewDir(), "ButtonRescuer", 3);
+        CommandRunner run = AnnOnAQuestion(line: "ButtonRescuer", steps: 3);
         GameManager gm = UnityEngine.Object.FindObjectOfType<GameManager>();
         Player ann = gm.currentPlayer;
         Assert.Equal(WayPoint.WayPointType.SuperQuestionCard, ann.waypoint.waypointtype);

@@ -2,49 +2,28 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class RescuerTests
 {
     CommandRunner run;
 
-    // Waits (tapping achievements, as a player would) until done holds.
-    GameManager Until(Func<GameManager, bool> done)
-    {
-        for (int i = 0; i < 900; i++)
-        {
-            GameManager gm = UnityEngine.Object.FindObjectOfType<GameManager>();
-            if (gm != null && done(gm))
-                return gm;
-            foreach (string ok in new[] { "AchievementOkButton", "LevelOkButton" })
-                if (GameObject.Find(ok) != null)
-                    run.Execute("click " + ok);
-            run.Execute("wait 0.1");
-        }
-        throw new TimeoutException();
-    }
-
     // Once the die waits for the current player, that player types a move; then the given clicks.
     GameManager Move(int steps, Func<GameManager, bool> until, params string[] clicks)
     {
-        Until(gm => gm.cubeGenerator.gameObject.activeInHierarchy && !gm.cubeGenerator.moveAllowed
-            && gm.cubeGenerator.GetComponent<Collider>().enabled);
-        run.Execute("click MoveField");
-        run.Execute("type MoveField +" + steps);
-        GameManager g = Until(until);
+        Until(run, DieSpins);
+        Run(run, "click MoveField", "type MoveField +" + steps);
+        GameManager g = Until(run, until);
         foreach (string click in clicks)
             run.Execute("click " + click);
         return g;
     }
 
-    // Ann and Bob, two humans, start a game on the rescuer line from the menu.
+    // Ann and Bob's game on the rescuer line, once it has a player to move.
     GameManager NewGame()
     {
-        run = LaunchTests.Launch(LaunchTests.NewDir());
-        LaunchTests.ShowAtMenu(run);
-        foreach (string c in new[] { "click ButtonPlay", "click ButtonNewGame", "click ButtonRescuer", "click Players2",
-            "type Name1 Ann", "type Name2 Bob", "click ButtonStart" })
-            run.Execute(c);
-        return Until(gm => gm.currentPlayer != null);
+        run = Play.NewGame(line: "ButtonRescuer");
+        return Until(run, gm => gm.currentPlayer != null);
     }
 
     static bool Card(GameManager gm) { return gm.uiManager.card.gameObject.activeSelf; }
@@ -61,7 +40,7 @@ public class RescuerTests
         Move(7, g => g.uiManager.secondLineBonusActionPanel.leftButton.gameObject.activeInHierarchy);
         Assert.Equal(2, gm.uiManager.backpack.innerStickers.Count(s => s.gameObject.activeSelf));
         run.Execute("click GiveNutsButton");
-        Until(g => g.currentPlayer == g.players[1]);
+        Until(run, g => g.currentPlayer == g.players[1]);
         Assert.Empty(ann.backpack.stickers);
         Assert.Equal(Player.CurrentState.MovingLeft, ann.state);
     }
@@ -83,7 +62,7 @@ public class RescuerTests
         Assert.Contains("PenaltyText: " + Locale.GetLocalizedDialog("Bonus action penalty 11"), run.Show());
         run.Execute("click PenaltyCard");
         // Four cells back: the chance card of cell 27 comes up; the penalty card is gone.
-        Until(g => g.uiManager.panelChance.gameObject.activeSelf);
+        Until(run, g => g.uiManager.panelChance.gameObject.activeSelf);
         Assert.Equal(27, ann.waypoint.number);
         Assert.Equal(Locale.GetLocalizedDialog("Chance Loose2Nuts"), gm.uiManager.panelChance.message.text);
         Assert.False(gm.uiManager.secondLineBonusActionPanel.ChanceUI.gameObject.activeSelf);

@@ -4,16 +4,15 @@ using System.Net;
 using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class SampleSceneTests
 {
     // The launch has reached the menu; then the scene is opened as the editor opens one.
     static CommandRunner Open(string scene, string wait)
     {
-        CommandRunner run = LaunchTests.Launch(LaunchTests.NewDir());
-        LaunchTests.ShowAtMenu(run);
-        run.Execute("scene " + scene);
-        run.Execute("wait " + wait);
+        CommandRunner run = AtMenu();
+        Run(run, "scene " + scene, "wait " + wait);
         return run;
     }
 
@@ -59,7 +58,7 @@ public class SampleSceneTests
     [Fact]
     public void TestWebRequestShowsTheAnswerOrAbortsAThreadStillWaitingAfterASecond()
     {
-        string data = LaunchTests.NewDir();
+        string data = NewDir();
         Directory.CreateDirectory(Path.Combine(data, "files", "en"));
         File.WriteAllText(Path.Combine(data, "files", "en", "Total.3.txt"), "total");
         ContentServer server = ContentServer.Start(0, data);
