@@ -57,8 +57,11 @@ public class MenuTests
         string dir = NewDir();
         CommandRunner run = AtPlates(dir, "ButtonRescuer");
         StartGame(run, new[] { "Robo", "Bot", "Anna" }, 1, 2);
+        // Both computers land on a chance card, which closes by itself; the game then waits for Anna.
+        StateManager.instance.seedRand = new Die(2);
         Run(run, "wait 10", "click IntroOkButton", "wait 60");
         string turn = Sql(dir, "SELECT turnPlayer FROM game WHERE endGame=0");
+        Assert.Equal("2", turn);
 
         run = AtMenu(dir);
         Run(run, "click ButtonPlay", "click ButtonContinue", "wait 1");
@@ -81,6 +84,7 @@ public class MenuTests
         Assert.Contains("Plate1/Name1 [input]: Anna", shown);
         Assert.Contains("Plate2/Name2 [input]: Boris", shown);
         Assert.Contains("Plate3/Name3 [input]: Robo", shown);
+        Assert.Contains("Plate1/NameList1 [dropdown]: Anna", shown);
         Assert.Equal(PlayerStateUI.PlayerStateEnum.Robot, GameObject.Find("Avatar3").GetComponent<PlayerStateUI>().myState);
     }
 }

@@ -101,7 +101,8 @@ namespace UnityEngine.UI
             }
         }
 
-        public void ClearOptions() { options.Clear(); m_Value = 0; }
+        // As in the Unity 5 UI the scripts were written for, the value is kept.
+        public void ClearOptions() { options.Clear(); }
         public void AddOptions(List<string> options) { foreach (var o in options) this.options.Add(new OptionData(o)); }
     }
 }
