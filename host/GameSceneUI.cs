@@ -76,6 +76,7 @@ public static partial class GameScene
         buttons.homeButton = Btn("HomeButton", settings.gameObject, () => gm.GoBackToMenu(false)).gameObject;
         SwitchSound sound = Add<SwitchSound>(Img("SoundButton", settings.gameObject).gameObject);
         sound.musicOnImage = sound.musicOffImage = sound.allOffImage = blank;
+        sound.gameObject.tag = "soundbutton";
         buttons.childButtons = new[] { buttons.homeButton, sound.gameObject,
             Btn("AchievementsButton", settings.gameObject, () => buttons.OpenScene("Achievements")).gameObject,
             Btn("EncyclopediaButton", settings.gameObject, () => buttons.OpenScene("Enciclopedia")).gameObject };
