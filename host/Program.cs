@@ -8,7 +8,7 @@ public static class Program
         CommandRunner.Boot();
         CommandRunner runner = new CommandRunner(Console.Out);
         string line;
-        while (!runner.Done && (line = Console.ReadLine()) != null)
+        while (!runner.Done && !UnityEngine.EngineHost.QuitRequested && (line = Console.ReadLine()) != null)
             runner.Execute(line);
     }
 }

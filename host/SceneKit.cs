@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 
-// Small helpers the scene builders share: objects, components, labels, buttons, serialized fields.
+// Small helpers the scene builders share: objects, components, labels, buttons.
 public static class SceneKit
 {
     public static GameObject Obj(string name, GameObject parent = null)
@@ -33,20 +33,5 @@ public static class SceneKit
         if (onClick != null)
             button.onClick.AddListener(onClick);
         return button;
-    }
-
-    // Sets a field (private or serialized ones too) declared on the target's type or a base type.
-    public static void Set(object target, string field, object value)
-    {
-        for (Type t = target.GetType(); t != null; t = t.BaseType)
-        {
-            FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null)
-            {
-                f.SetValue(target, value);
-                return;
-            }
-        }
-        throw new MissingFieldException(target.GetType().Name, field);
     }
 }

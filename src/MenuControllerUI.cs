@@ -76,8 +76,6 @@ public class MenuControllerUI : MonoBehaviour
 
             playersPlates[i].GetComponent<PlayerPlateUI>().Init(lplayer);
         }
-        // The shown plates follow the last group, else two players.
-        SetPlayersNumber(System.Math.Max(lastPl.Count, 2));
 
         yield return StartCoroutine(dropDownRefresh());
     }

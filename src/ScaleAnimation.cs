@@ -7,8 +7,8 @@ using UnityEngine;
 /// </summary>
 public class ScaleAnimation : MonoBehaviour
 {
-    public float duration = 0.4f;
-    public float growth = 0.3f;
+    private const float duration = 0.4f;
+    private const float growth = 0.3f;
 
     private Vector3 initScale;
 

@@ -18,7 +18,10 @@ public class StateManager : MonoBehaviour
 
     public bool isSecondLine;
     public Enums.IsInternet isInternet;
-    public int numberOfPlayers;
+    /// <summary>
+    /// The plates shown in the menu: two until the player picks another number.
+    /// </summary>
+    public int numberOfPlayers = 2;
     /// <summary>
     /// Index in initPlayers of the player whose turn it is.
     /// </summary>

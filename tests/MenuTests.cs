@@ -79,7 +79,9 @@ public class MenuTests
         string dir = NewDir();
         StartGame(AtPlates(dir, "ButtonExplorer"), new[] { "Anna", "Boris", "Robo" }, 3);
 
-        string shown = AtPlates(dir, "ButtonExplorer").Show();
+        CommandRunner again = AtPlates(dir, "ButtonExplorer");
+        again.Execute("click Players3");
+        string shown = again.Show();
 
         Assert.Contains("Plate1/Name1 [input]: Anna", shown);
         Assert.Contains("Plate2/Name2 [input]: Boris", shown);

@@ -5,7 +5,7 @@ namespace UnityEngine
 {
     public struct Quaternion
     {
-        const float Deg = (float)(180.0 / Math.PI), Rad = (float)(Math.PI / 180.0);
+        const float Rad = (float)(Math.PI / 180.0);
         public float x, y, z, w;
         public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 
@@ -24,27 +24,6 @@ namespace UnityEngine
             return AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
         }
         public static Quaternion Euler(Vector3 euler) { return Euler(euler.x, euler.y, euler.z); }
-
-        public Vector3 eulerAngles
-        {
-            get
-            {
-                float sx = 2f * (w * x - y * z), m02 = 2f * (x * z + w * y), m22 = 1f - 2f * (x * x + y * y), ex, ey, ez;
-                ex = (float)Math.Atan2(sx, Math.Sqrt(m02 * m02 + m22 * m22));
-                if (Math.Abs(sx) < 0.9999f)
-                {
-                    ey = (float)Math.Atan2(m02, m22);
-                    ez = (float)Math.Atan2(2f * (w * z + x * y), 1f - 2f * (x * x + z * z));
-                }
-                else
-                {
-                    ey = (float)Math.Atan2(2f * (w * y - x * z), 1f - 2f * (y * y + z * z));
-                    ez = 0f;
-                }
-                return new Vector3(Wrap(ex * Deg), Wrap(ey * Deg), Wrap(ez * Deg));
-            }
-        }
-        static float Wrap(float a) { a %= 360f; return a < 0f ? a + 360f : a; }
 
         public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
         public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
