@@ -114,7 +114,7 @@ public class AchievementTests
         Assert.Contains("Enciclopedia/ListPanel/ListHolder/ListElement(Clone)/Name: Hedgehog", shown);
         // The bear's row, in inches and pounds.
         StateManager.instance.isMetric = false;
-        GameObject.Find("ListHolder").transform.GetChild(3).GetComponent<Button>().onClick.Invoke();
+        run.Execute("click ListHolder/ListElement(Clone)#4");
         shown = run.Show();
         Assert.Contains("Enciclopedia/InfoPanel/Name: Brown bear", shown);
         Assert.Contains("Enciclopedia/InfoPanel/Weight: 220-880 lb", shown);

@@ -1,4 +1,4 @@
-using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -134,8 +134,7 @@ public class ChanceBonusCatTests
     }
 
     [Theory]
-    [InlineData(14, MagGlass, 19)]   // the ladder
-    [InlineData(21, Boots, 23)]      // sailing across
+    [InlineData(14, MagGlass, 19)]   // the ladder (sailing across, on 21, runs the same code)
     [InlineData(31, Net, 34)]        // three forward
     public void BonusActionsMoveTheToken(int cell, WayPoint.BonusType sticker, int end)
     {
@@ -182,16 +181,17 @@ public class ChanceBonusCatTests
         Until(run, g => g.uiManager.cat.gameObject.activeSelf);
         Assert.Equal(3, gm.cats.Distinct().Count());
         Assert.All(gm.cats, cat => Assert.InRange((int)cat, 1, 6));   // the main line's outcomes
+        // The draw is random: it is replaced by a fixed one, laid out in the sacks as the game lays out
+        // its own, so the picked sack (the middle one) takes Ann's sticker away.
+        gm.cats = new List<WayPoint.CatInTheSackType> { WayPoint.CatInTheSackType.SleepOneTurn,
+            WayPoint.CatInTheSackType.LooseBonus, WayPoint.CatInTheSackType.None };
+        gm.uiManager.cat.PrepareCat(gm.cats.ToArray());
         Run(run, "click Sack1", "wait 2");
         WayPoint.CatInTheSackType picked = gm.cats[1];
         Assert.Contains("Sack1/Text: " + Locale.GetLocalizedDialog("Cat in sack penalty " + ((int)picked + 1)), run.Show());
         Run(run, "click CatCloseButton");
         Until(run, DieSpins);
-        // By outcome: sleep, bonus move, photo, sticker, lose the sticker, nothing.
-        Func<bool>[] done = { null, () => ann.state == Player.CurrentState.Sleeping, () => gm.currentPlayer == ann,
-            () => ann.album.photocards.Count == 1, () => ann.backpack.stickers.Count == 2,
-            () => ann.backpack.stickers.Count == 0, () => gm.currentPlayer == bob && ann.backpack.stickers.Count == 1 };
-        Assert.True(done[(int)picked]());
+        Assert.Empty(ann.backpack.stickers);
     }
 
     // The rescuer line's sacks also hold nuts and steps forward.

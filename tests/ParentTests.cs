@@ -118,9 +118,8 @@ public class ParentTests
             CommandRunner run = Download(NewDir(), server);
             Run(run, "click ButtonSets");
             ElementSets birds = EngineHost.AllLiveObjects().Select(g => g.GetComponent<ElementSets>()).Single(s => s != null && s.idSets == 101);
-            // Its row is the last of the same-named rows, which `click` cannot tell apart.
-            birds.btnSet.OnPointerClick(null);
-            Run(run, "click DialogAccept");
+            // Its row is the third listed, after Tracks and trails and Forest friends.
+            Run(run, "click RowSet(Clone)/ButtonSet#3", "click DialogAccept");
             Assert.Same(birds.sprChecked[1], birds.btnSet.image.sprite);
             Run(run, "click ButtonHome");
             ShowAtMenu(run);

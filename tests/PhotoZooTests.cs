@@ -21,8 +21,7 @@ public class PhotoZooTests
     // Types a move once the die spins for that player.
     void Move(int player, int steps)
     {
-        Until(run, g => g.currentPlayer == g.players[player] && g.cubeGenerator.gameObject.activeInHierarchy
-            && g.cubeGenerator.GetComponent<Collider>().enabled);
+        Until(run, g => g.currentPlayer == g.players[player] && DieSpins(g));
         Run(run, "click MoveField", "type MoveField +" + steps);
     }
 

@@ -9,7 +9,7 @@ public class QuestionTests
     static CommandRunner AnnOnAQuestion(string dir = null, string line = "ButtonExplorer", int steps = 1)
     {
         CommandRunner run = NewGame(dir, line);
-        Until(run, gm => gm.cubeGenerator.gameObject.activeInHierarchy && gm.cubeGenerator.GetComponent<Collider>().enabled);
+        Until(run, DieSpins);
         Run(run, "click MoveField", "type MoveField +" + steps);
         Until(run, gm => gm.uiManager.card.gameObject.activeSelf && gm.uiManager.card.GetComponent<CanvasGroup>().alpha >= 1);
         return run;

@@ -65,6 +65,7 @@ public class SampleSceneTests
         // A stopped (suspended) server: its port still takes the connection, nothing answers.
         TcpListener stopped = new TcpListener(IPAddress.Loopback, 0);
         stopped.Start();
+        IWebProxy proxy = WebRequest.DefaultWebProxy;
         try
         {
             Assert.Matches("TestWebRequest/DebugText: {\"file_hash\":\"\\w+\",\"version\":\"3\"} :  test Complete", ShowTestWebRequest(server.Port));
@@ -75,6 +76,7 @@ public class SampleSceneTests
             server.Stop();
             stopped.Stop();
             Environment.SetEnvironmentVariable("http_proxy", null);
+            WebRequest.DefaultWebProxy = proxy;
         }
     }
 }
