@@ -13,6 +13,7 @@ using UnityEngine.UI;
 public class CommandRunner
 {
     readonly TextWriter output;
+    static readonly string[] SampleSceneNames = { "LocalHTML", "TopScene", "DebugTTS", "TestWebRequest" };
 
     public bool Done { get; private set; }
 
@@ -48,7 +49,11 @@ public class CommandRunner
                 case "message": Message(rest); break;
                 case "wait": EngineHost.Run(float.Parse(rest, CultureInfo.InvariantCulture)); break;
                 case "show": output.Write(Show()); break;
-                case "scene": SceneManager.LoadScene(rest); break;
+                case "scene":
+                    // Only the sample and diagnostic scenes that no menu route reaches.
+                    if (Array.IndexOf(SampleSceneNames, rest) < 0) { output.WriteLine("error: not a sample scene " + rest); return; }
+                    SceneManager.LoadScene(rest);
+                    break;
                 case "quit": Application.Quit(); Done = true; return;
                 default: output.WriteLine("error: unknown command " + parts[0]); return;
             }
@@ -123,8 +128,12 @@ public class CommandRunner
         UniWebView view = go == null ? null : go.GetComponent<UniWebView>();
         if (go != null && view == null)
             output.WriteLine("error: " + parts[0] + " has no UniWebView");
-        if (view != null)
-            view.ReceiveMessage(parts.Length > 1 ? parts[1] : "");
+        string url = parts.Length > 1 ? parts[1] : "";
+        // A uniwebview:// call goes to the app; any other URL is a link the page follows.
+        if (view != null && url.StartsWith("uniwebview://"))
+            view.ReceiveMessage(url);
+        else if (view != null)
+            view.Load(url);
     }
 
     // The first active object whose name is NAME, or whose path ends with the path a/b/c;

@@ -10,7 +10,7 @@ public class CodDostupa : MonoBehaviour {
 	
 	/// <summary>
 	/// Static, so entered digits are shared across all instances. Update resets both after a
-	/// correct answer.
+	/// correct answer, Init for every new sum.
 	/// </summary>
 	public static int TotalDec = 0;							// Вводимые десятки ответа
 	public static int TotalDigit = 0;						// Вводимые единицы ответа
@@ -90,6 +90,7 @@ public class CodDostupa : MonoBehaviour {
 		// Обнуляем ответ
 
 		rightSide = "  " ;
+		TotalDec = TotalDigit = 0;
 
 		// ===================
 		// Случайное получение чисел для замка

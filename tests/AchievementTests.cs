@@ -77,7 +77,7 @@ public class AchievementTests
     {
         string dir = NewDir();
         CommandRunner run = AtMenu(dir);
-        Sql(dir, "INSERT INTO player (namePlayer) VALUES ('Bob'); INSERT INTO player (namePlayer) VALUES ('Ann')");
+        Sql(dir, "INSERT INTO player (namePlayer) VALUES (?), (?)", "Bob", "Ann");
         foreach (int id in new[] { 1, 2 })
         {
             AchievementManager.Achievement a = new AchievementManager.Achievement { idDbPlayer = id, playerName = id == 1 ? "Bob" : "Ann" };

@@ -71,7 +71,7 @@ public class GameTests
         Until(run, g => g.uiManager.panelWinner.gameObject.activeSelf);
         run.Execute("wait 1");
         Assert.Contains("PanelWinner/WinnerName: Ann", run.Show());
-        Assert.Equal(gm.players[0].playerIdDB.ToString(), Sql(dir, "SELECT winnerPlayerId FROM game WHERE endGame=1"));
+        Assert.Equal(gm.players[0].playerIdDB.ToString(), Sql(dir, "SELECT winnerPlayerId FROM game WHERE endGame=?", 1));
         Assert.True(gm.uiManager.buttonSettings.homeButton.activeInHierarchy);
         Assert.False(gm.uiManager.dockCamButton.gameObject.activeSelf);
         Assert.NotNull(gm.uiManager.panelWinner.winImages[2].texture);

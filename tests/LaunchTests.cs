@@ -15,14 +15,14 @@ public class LaunchTests
         string shown = ShowAtMenu(run);
         Assert.Contains("LaunchScreen/percents: 100%", shown);
         Assert.Contains("MainMenu", shown);
-        string sets = Sql(dir, "SELECT COUNT(*) FROM sets WHERE idSets>=2147480000 AND setActive=2");
+        string sets = Sql(dir, "SELECT COUNT(*) FROM sets WHERE idSets>=? AND setActive=?", 2147480000, 2);
         string questions = Sql(dir, "SELECT COUNT(*) FROM question");
         Assert.NotEqual("0", sets);
         Assert.NotEqual("0", questions);
-        Sql(dir, "INSERT INTO player (namePlayer) VALUES ('Ann')");
+        Sql(dir, "INSERT INTO player (namePlayer) VALUES (?)", "Ann");
 
         ShowAtMenu(Launch(dir));
-        Assert.Equal(sets, Sql(dir, "SELECT COUNT(*) FROM sets WHERE idSets>=2147480000"));
+        Assert.Equal(sets, Sql(dir, "SELECT COUNT(*) FROM sets WHERE idSets>=?", 2147480000));
         Assert.Equal(questions, Sql(dir, "SELECT COUNT(*) FROM question"));
         Assert.Equal("Ann", Sql(dir, "SELECT namePlayer FROM player"));
     }
@@ -33,9 +33,11 @@ public class LaunchTests
         string dir = NewDir();
         Launch(dir).Execute("wait 1");
         EngineHost.Reset();
-        Sql(dir, "UPDATE setting SET dbVersion=0; INSERT INTO player (namePlayer) VALUES ('Ann');"
-            + " INSERT INTO game (idSets) VALUES (7); INSERT INTO playerAnswer (idQuestion, idGame) VALUES (3, 1);"
-            + " INSERT INTO sets (idSets, titleSets, idLang, version, setActive) VALUES (5, 'Mine', 1, 1, 1)");
+        Sql(dir, "UPDATE setting SET dbVersion=?", 0);
+        Sql(dir, "INSERT INTO player (namePlayer) VALUES (?)", "Ann");
+        Sql(dir, "INSERT INTO game (idSets) VALUES (?)", 7);
+        Sql(dir, "INSERT INTO playerAnswer (idQuestion, idGame) VALUES (?, ?)", 3, 1);
+        Sql(dir, "INSERT INTO sets (idSets, titleSets, idLang, version, setActive) VALUES (?, ?, ?, ?, ?)", 5, "Mine", 1, 1, 1);
 
         Launch(dir).Execute("wait 1");
 
@@ -44,7 +46,7 @@ public class LaunchTests
         Assert.Equal("Ann", Sql(dir, "SELECT namePlayer FROM player"));
         Assert.Equal("7", Sql(dir, "SELECT idSets FROM game"));
         Assert.Equal("3", Sql(dir, "SELECT idQuestion FROM playerAnswer"));
-        Assert.Equal("Mine", Sql(dir, "SELECT titleSets FROM sets WHERE idSets=5"));
-        Assert.NotEqual("0", Sql(dir, "SELECT COUNT(*) FROM sets WHERE idSets>=2147480000"));
+        Assert.Equal("Mine", Sql(dir, "SELECT titleSets FROM sets WHERE idSets=?", 5));
+        Assert.NotEqual("0", Sql(dir, "SELECT COUNT(*) FROM sets WHERE idSets>=?", 2147480000));
     }
 }

@@ -34,7 +34,7 @@ public class MenuTests
 
         Assert.Contains("scenes: Game", run.Show());
         Assert.Equal("Anna:0 Boris:0 Robo:2", Sql(dir, "SELECT group_concat(namePlayer || ':' || sex, ' ') FROM player"));
-        Assert.Equal("1 2 3 0", Sql(dir, "SELECT playerIdOne || ' ' || playerIdTwo || ' ' || playerIdThree || ' ' || typeGame FROM game WHERE endGame=0"));
+        Assert.Equal("1 2 3 0", Sql(dir, "SELECT playerIdOne || ' ' || playerIdTwo || ' ' || playerIdThree || ' ' || typeGame FROM game WHERE endGame=?", 0));
     }
 
     [Fact]
@@ -60,7 +60,7 @@ public class MenuTests
         // Both computers land on a chance card, which closes by itself; the game then waits for Anna.
         StateManager.instance.seedRand = new Die(2);
         Run(run, "wait 10", "click IntroOkButton", "wait 60");
-        string turn = Sql(dir, "SELECT turnPlayer FROM game WHERE endGame=0");
+        string turn = Sql(dir, "SELECT turnPlayer FROM game WHERE endGame=?", 0);
         Assert.Equal("2", turn);
 
         run = AtMenu(dir);

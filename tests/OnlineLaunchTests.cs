@@ -24,8 +24,8 @@ public class OnlineLaunchTests
             Assert.Contains("getfile", LaunchLogged(dir, Root(server)));
             Assert.Contains("Add explorer", Helper.Base64Decode(File.ReadAllText(Path.Combine(dir, "Texts.txt"))));
             Assert.True(File.Exists(Path.Combine(dir, "Dialogs.txt")));
-            Assert.Equal("Tracks and trails", Sql(dir, "SELECT titleSets FROM sets WHERE idSets=2147480002"));
-            Assert.NotEqual("0", Sql(dir, "SELECT COUNT(*) FROM question WHERE idSets=2147480002"));
+            Assert.Equal("Tracks and trails", Sql(dir, "SELECT titleSets FROM sets WHERE idSets=?", 2147480002));
+            Assert.NotEqual("0", Sql(dir, "SELECT COUNT(*) FROM question WHERE idSets=?", 2147480002));
             Assert.Equal(2, PlayerPrefs.GetInt("Texts", 0));
             Assert.Equal(2, PlayerPrefs.GetInt("question", 0));
             CommandRunner menu = new CommandRunner(TextWriter.Null);

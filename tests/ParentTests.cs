@@ -41,13 +41,17 @@ public class ParentTests
         CommandRunner run = AtMenu();
         Run(run, "wait 1", "click ButtonParents");
         int sum = Sum(run);
-        int wrong = sum == 99 ? 98 : sum + 1;
+        int wrong = sum % 10 == 1 ? sum + 1 : sum - 1;
         Enter(run, wrong);
         string shown = run.Show();
         Assert.Contains(" = " + wrong, shown);
         Assert.Contains("scenes: MainMenu", shown);
-        Run(run, "click -1", "click -1");
-        Enter(run, sum);
+        // Closed and opened until the lock asks for the digits typed before: a new sum has none typed.
+        for (int i = 0; i < 2000 && Sum(run) != wrong; i++)
+            Run(run, "click LockClose", "click ButtonParents");
+        run.Execute("wait 1");
+        Assert.Contains("scenes: MainMenu", run.Show());
+        Enter(run, wrong);
         Assert.Contains("scenes: ParentUserCustom", run.Show());
     }
 
@@ -72,7 +76,7 @@ public class ParentTests
         Run(run, "click RowPlayer(Clone)/ButtonDetails", "click ButtonLastGame");
         shown = run.Show();
         Assert.Contains("StatisticsGames/PlayerName: Ann", shown);
-        Assert.Contains("RowGame(Clone)/Set: " + Sql(dir, "SELECT titleSets FROM sets WHERE idSets=" + db.GetActiveIdSets()), shown);
+        Assert.Contains("RowGame(Clone)/Set: " + Sql(dir, "SELECT titleSets FROM sets WHERE idSets=?", db.GetActiveIdSets()), shown);
         Assert.Contains("RowGame(Clone)/Questions: 1", shown);
         Run(run, "click RowGame(Clone)/ButtonDetails");
         shown = run.Show();
@@ -102,9 +106,23 @@ public class ParentTests
             UniWebView view = GameObject.Find("WebView").GetComponent<UniWebView>();
             Assert.Contains("customquest.php?sets_page&setup_ids=101_1;", view.url);
             Assert.Contains("Birds of the forest (4 questions) installed", view.html);
-            Assert.Equal("4", Sql(dir, "SELECT COUNT(*) FROM question WHERE idSets=101"));
+            Assert.Equal("4", Sql(dir, "SELECT COUNT(*) FROM question WHERE idSets=?", 101));
             Run(run, "click ButtonSets");
             Assert.Contains("RowSet(Clone)/Title: Birds of the forest", run.Show());
+        }
+        finally { server.Stop(); }
+    }
+
+    [Fact]
+    public void ALinkCarryingSetHashStoresTheAuthHashTheNextLaunchReads()
+    {
+        ContentServer server = ContentServer.Start(0);
+        try
+        {
+            string dir = NewDir();
+            CommandRunner run = Parents(dir, "http://127.0.0.1:" + server.Port);
+            Run(run, "click ButtonNewSets", "wait 1", "message WebView https://api.example/customquest.php?set_hash=abc123");
+            Assert.Contains("testAuth:abc123", ErrorLog(() => AtMenu(dir)));
         }
         finally { server.Stop(); }
     }

@@ -90,13 +90,18 @@ static class Play
         public override int Next(int min, int max) { return faces[Math.Min(thrown++, faces.Length - 1)] * 100; }
     }
 
-    public static string Sql(string dir, string sql)
+    // Runs sql on the device's database, its ?s bound to the values in order.
+    public static string Sql(string dir, string sql, params object[] values)
     {
         using (SqliteConnection c = new SqliteConnection("Data Source=" + Path.Combine(dir, "db_v2.db")))
         {
             c.Open();
             using (SqliteCommand cmd = new SqliteCommand(sql, c))
+            {
+                foreach (object value in values)
+                    cmd.Parameters.Add(new SqliteParameter { Value = value });
                 return Convert.ToString(cmd.ExecuteScalar());
+            }
         }
     }
 

@@ -17,6 +17,16 @@ public class SampleSceneTests
     }
 
     [Fact]
+    public void TheSceneCommandOpensOnlyTheSampleScenes()
+    {
+        StringWriter output = new StringWriter();
+        CommandRunner run = AtMenu();
+        new CommandRunner(output).Execute("scene ParentUserCustom");
+        Assert.Contains("error: not a sample scene ParentUserCustom", output.ToString());
+        Assert.Contains("scenes: MainMenu", run.Show());
+    }
+
+    [Fact]
     public void LocalHtmlOpensTheSamplePageThenTheTextOnTheWebViewObject()
     {
         CommandRunner run = Open("LocalHTML", "0.1");
