@@ -200,9 +200,11 @@ public class AchievementManager : MonoBehaviour
 			{
 				AchievementManager.instance.uiManager = (UnityEngine.Object.FindObjectOfType(typeof(UIManager)) as UIManager);
 			}
-			// An already set flag returns early, so the save and the popup happen once per type.
+			// Every call saves the counts; an already set flag returns early, so the popup shows once
+			// per type.
 			if (this.gotAchievements[(int)achiementsType])
 			{
+				AchievementManager.instance.SaveAchievement(GameManager.instance.currentPlayer.achievement);
 				return;
 			}
 			this.gotAchievements[(int)achiementsType] = true;

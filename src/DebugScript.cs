@@ -8,8 +8,7 @@ public class DebugScript : MonoBehaviour
     {
         // Lists the text-to-speech voices so they can be checked on the device.
         List<TTSManager.Locale> voices = TTSManager.GetAvailableLanguages();
-        // List.ToString prints the type name, not the voices.
-        gameObject.GetComponent<Text>().text = voices.ToString();
+        gameObject.GetComponent<Text>().text = string.Join(", ", voices.ConvertAll(voice => voice.Name).ToArray());
     }
 
     // Update is called once per frame

@@ -89,9 +89,9 @@ public class LoadTextsFromApi : MonoBehaviour
 
         string pathFile = Application.persistentDataPath + "/" + locFileName + ".txt";
 
-        // Example with buildVersion 5. Server version 5 deletes the local file and the build's
-        // copy is used. Server version 7 with a stored version of 6 downloads. A file never
-        // downloaded counts as version 5 through the PlayerPrefs default.
+        // Example with buildVersion 5. Server version 5 deletes the local file and its stored
+        // version, and the build's copy is used. Server version 7 with a stored version of 6
+        // downloads. A file never downloaded counts as version 5 through the PlayerPrefs default.
         if (fileVersion != null)
         { // Если этот файл есть на сервере
             // fileVersion.version must be an integer string, or int.Parse throws.
@@ -100,6 +100,7 @@ public class LoadTextsFromApi : MonoBehaviour
                 if (File.Exists(pathFile) ) {
                     File.Delete(pathFile);
                 }
+                PlayerPrefs.DeleteKey(locFileName);
             }
             else if (PlayerPrefs.GetInt(locFileName, buildVersion) < int.Parse(fileVersion.version))
             { // Если версия на устройстве меньше, чем на сервере, то скачиваем

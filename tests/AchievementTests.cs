@@ -20,20 +20,22 @@ public class AchievementTests
         return gm;
     }
 
-    // Ann steps onto the question cell 1 and answers right.
-    static void AnswerRight(CommandRunner run)
+    // Ann steps onto the question cell 1 and answers right; a first right answer shows its achievement.
+    static void AnswerRight(CommandRunner run, bool first = true)
     {
         Run(run, "click MoveField", "type MoveField +1");
         Until(run, g => g.uiManager.card.okButton.gameObject.activeInHierarchy && g.uiManager.card.okButton.enabled, tap: false);
         run.Execute("click RightAnswer");
-        Until(run, g => Loaded("SingleAchievement"), tap: false);
+        if (first)
+            Until(run, g => Loaded("SingleAchievement"), tap: false);
         run.Execute("wait 2");
     }
 
     [Fact]
     public void AFirstRightAnswerShowsItsAchievementAndClosingItGoesOn()
     {
-        CommandRunner run = NewGame();
+        string dir = NewDir();
+        CommandRunner run = NewGame(dir);
         GameManager gm = AnnsTurn(run);
         AnswerRight(run);
         string shown = run.Show();
@@ -45,6 +47,14 @@ public class AchievementTests
         Assert.False(Loaded("SingleAchievement"));
         Assert.Equal(1f, Time.timeScale);
         Assert.True(gm.players[0].achievement.gotAchievements[(int)AchievementManager.AchiementsType.Answer1]);
+        // Her right answer in a new game (the first one saved) counts on from the first in her file.
+        run = AtMenu(dir);
+        Run(run, "click ButtonPlay", "click ButtonNewGame", "click ButtonSavedNew", "click ButtonExplorer",
+            "type Name1 Ann", "type Name2 Bob", "click ButtonStart");
+        AnnsTurn(run);
+        AnswerRight(run, first: false);
+        run.Execute("wait 1");
+        Assert.Contains("\"answerCount\":2", System.IO.File.ReadAllText(System.IO.Path.Combine(dir, gm.players[0].playerIdDB + "_achievements.txt")));
     }
 
     [Fact]

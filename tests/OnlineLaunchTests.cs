@@ -32,6 +32,7 @@ public class OnlineLaunchTests
             Run(menu, "click ButtonPlay", "click ButtonNewGame", "click ButtonExplorer");
             Assert.Contains("[dropdown]: Add explorer", menu.Show());
             Assert.Equal("Grey wolf", LocaleManager.instance.enciclopedia.infoChapters[0].name);
+            Assert.Equal("A friendly deer gives you a ride for a nut. Move three cells forward!", Locale.GetLocalizedDialog("Bonus action 11"));
 
             string again = LaunchLogged(dir, Root(server));
             Assert.Contains("checkfile&code_type=Texts", again);
@@ -60,6 +61,8 @@ public class OnlineLaunchTests
             LaunchLogged(dir, Root(older));
             Assert.False(File.Exists(Path.Combine(dir, "Texts.txt")));
             Assert.Equal("Add player", LocaleManager.instance.mainTexts["add_player"]);
+            LaunchLogged(dir, Root(newer));
+            Assert.Equal("Add explorer", LocaleManager.instance.mainTexts["add_player"]);
         }
         finally { newer.Stop(); older.Stop(); }
     }

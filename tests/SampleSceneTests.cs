@@ -51,9 +51,9 @@ public class SampleSceneTests
     }
 
     [Fact]
-    public void DebugTtsWritesTheVoiceListAsTheCodeDoes()
+    public void DebugTtsListsTheVoicesByName()
     {
-        Assert.Contains("Voices: System.Collections.Generic.List`1[TTSManager+Locale]", Open("DebugTTS", "0.1").Show());
+        Assert.Contains("Voices: en-US, en-GB", Open("DebugTTS", "0.1").Show());
     }
 
     // TestWebRequestAndTheard reaches the server through http_proxy, which the player reads when it

@@ -22,6 +22,7 @@ namespace UnityEngine
 
         public static int GetInt(string key, int defaultValue) { int v; return Ints.TryGetValue(key, out v) ? v : defaultValue; }
         public static void SetInt(string key, int value) { Ints[key] = value; Save(); }
+        public static void DeleteKey(string key) { if (Ints.Remove(key)) Save(); }
         public static void Save() { File.WriteAllText(FilePath, JsonConvert.SerializeObject(Ints)); }
     }
 }
