@@ -96,6 +96,8 @@ public static class AchievementScenes
         info.habitatText = Label("Habitat", ui.infoPanel);
         info.foodText = Label("Food", ui.infoPanel);
         info.descriptionText = Label("Description", ui.infoPanel);
+        // The units switch: metric, or inches and pounds.
+        Btn("UnitsButton", root, () => { StateManager.instance.isMetric = !StateManager.instance.isMetric; ui.ReloadInfoPanel(); });
     }
 
     static GameObject Root(string name)

@@ -70,6 +70,7 @@ public class CommandRunner
         GameObject go = Find(name);
         if (go == null)
             return;
+        go = Topmost(go);
         // Press: for one frame the pointer is down on the object (a ray hit on its Collider), which
         // becomes the selected one.
         if (EventSystem.current != null)
@@ -83,6 +84,23 @@ public class CommandRunner
         foreach (MonoBehaviour handler in go.GetComponents<MonoBehaviour>())
             if (handler is IPointerClickHandler && handler.enabled)
                 ((IPointerClickHandler)handler).OnPointerClick(new PointerEventData(EventSystem.current));
+    }
+
+    // A tap lands on what is drawn on top at that place: an active sibling drawn after the object (or
+    // after one of its parents) that fills its parent and takes taps (an enabled Graphic).
+    static GameObject Topmost(GameObject go)
+    {
+        GameObject top = go;
+        for (Transform t = go.transform; t.parent != null; t = t.parent)
+            foreach (Transform sibling in t.parent.Cast<Transform>().SkipWhile(s => s != t).Skip(1))
+            {
+                RectTransform rect = sibling as RectTransform;
+                Graphic graphic = sibling.GetComponent<Graphic>();
+                if (sibling.gameObject.activeSelf && rect != null && rect.anchorMin.Equals(new Vector2(0, 0))
+                    && rect.anchorMax.Equals(new Vector2(1, 1)) && graphic != null && graphic.enabled)
+                    top = sibling.gameObject;
+            }
+        return top;
     }
 
     void Key(string name)

@@ -77,8 +77,10 @@ public static partial class GameScene
 
         gm.uiManager = BuildUI(gm);
         gm.botManager = Add<BotManager>(Obj("BotManager"));
-        gm.botManager.botUIBlocker = Hidden(Obj("BotBlocker", gm.uiManager.overlayCanvas));
-        gm.botManager.botUIInGameBlocker = Hidden(Obj("BotBlocker", gm.uiManager.inGameCanvas));
+        gm.botManager.botUIBlocker = Hidden(Fill(Img("BotBlocker", gm.uiManager.overlayCanvas).gameObject));
+        gm.botManager.botUIInGameBlocker = Hidden(Fill(Img("BotBlocker", gm.uiManager.inGameCanvas).gameObject));
+        // A panel a person taps during a computer player's turn is drawn above the blockers.
+        gm.uiManager.panelZooExit.transform.SetSiblingIndex(gm.uiManager.overlayCanvas.transform.childCount);
 
         // The die: a click on it (a ray hit on its collider, seen through the die's camera) stops it.
         GameObject cubeGo = Obj("Cube", Obj("CubeHolder"));
@@ -88,6 +90,7 @@ public static partial class GameScene
         Add<MeshRenderer>(body).materials = new[] { Mat("Red"), Mat("White") };
         Add<TrailRenderer>(body);
         gm.cubeGenerator = Add<Cube>(cubeGo);
+        gm.cubeGenerator.moveAllowed = true;    // the die at rest until its first throw
         gm.cubeGenerator.cube = body.transform;
         gm.cubeGenerator.cubeCamera = Add<Camera>(Obj("CubeCamera"));
 

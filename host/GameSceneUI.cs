@@ -83,6 +83,8 @@ public static partial class GameScene
         foreach (GameObject child in buttons.childButtons)
             Hidden(child);
         gm.introPanel = Panel("IntroPanel", over, "IntroText", "Welcome to the forest!", "IntroOkButton", null);
+        // The intro shows the inside panel of the chosen line.
+        Add<ChooseGameStartPanel>(gm.introPanel).InsidePanels = new[] { Hidden(Obj("IntroExplorer", gm.introPanel)), Hidden(Obj("IntroRescuer", gm.introPanel)) };
         ui.panelContinue = Panel("PanelContinue", over, "ContinueText", "Leave the game?", "ResumeButton", null);
         Btn("LeaveButton", ui.panelContinue, () => gm.GoBackToMenu(true));
 
@@ -121,6 +123,9 @@ public static partial class GameScene
         cat.closeButton = Btn("CatCloseButton", catGo, () => { gm.ReleaseCat(); catGo.SetActive(false); });
         cat.catButton = Enumerable.Range(0, 3).Select(i => Btn("Sack" + i, catGo,
             () => { gm.FollowTheCat(i); cat.closeButton.gameObject.SetActive(true); })).ToArray();
+        // One sack a cat: the sacks stay off until the next cat's reveal turns its buttons on.
+        foreach (Button sack in cat.catButton)
+            sack.onClick.AddListener(() => cat.catButton[0].enabled = cat.catButton[1].enabled = cat.catButton[2].enabled = false);
         cat.catButtonText = cat.catButton.Select(b => Label("Text", b.gameObject)).ToArray();
         cat.catImage = cat.catButton.Select(b => Img("Sack", b.gameObject)).ToArray();
 
@@ -178,13 +183,13 @@ public static partial class GameScene
         }).ToArray();
         album.glitch = Img("Glitch", album.gameObject);
         Hidden(album.glitch.gameObject);
-        // A lost photo: a tap on the blocker fades the glitch in the open album (buttons blocked meanwhile);
+        Btn("AlbumCloseButton", album.gameObject, ui.ClosePanels);
+        // A lost photo: a tap on the blocker, drawn over the whole album, fades the glitch in the open album;
         // closing the album then passes the turn.
         album.clickBlocker = Img("ClickBlocker", album.gameObject);
-        Add<Button>(album.clickBlocker.gameObject).onClick.AddListener(() =>
+        Add<Button>(Fill(album.clickBlocker.gameObject)).onClick.AddListener(() =>
             { album.clickBlocker.gameObject.SetActive(false); ui.ActivateLoosePhoto(); });
         Hidden(album.clickBlocker.gameObject);
-        Btn("AlbumCloseButton", album.gameObject, ui.ClosePanels);
 
         // Facts, zoo panels, the winner; the photo and binocular views on a canvas of their own.
         ui.factHolder = Hidden(Obj("FactHolder", over));

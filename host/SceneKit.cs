@@ -27,6 +27,15 @@ public static class SceneKit
         return label;
     }
 
+    // Stretched over its parent (anchors 0,0 to 1,1), as a full-screen blocker is laid out.
+    public static GameObject Fill(GameObject go)
+    {
+        RectTransform rect = (RectTransform)go.transform;
+        rect.anchorMin = new Vector2(0, 0);
+        rect.anchorMax = new Vector2(1, 1);
+        return go;
+    }
+
     public static Button Btn(string name, GameObject parent, UnityAction onClick)
     {
         Button button = Add<Button>(Obj(name, parent));

@@ -123,6 +123,13 @@ public class GameManager : MonoBehaviour
             int.TryParse(text, out j);
         }
         print(i);
+        StartCoroutine(MoveInPlaceOfTheDie(i));
+    }
+
+    // A typed move waits for the die of the player whose turn it is, then is made in its place.
+    IEnumerator MoveInPlaceOfTheDie(int i)
+    {
+        while (cubeGenerator.moveAllowed) yield return null;
         StopAllCoroutines();    // the move waiting on the die gives way to the typed one
         cubeGenerator.result = i;
         StartCoroutine(Move(i));

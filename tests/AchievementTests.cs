@@ -67,7 +67,19 @@ public class AchievementTests
         {
             Run(run, "click Plate0/" + panel + "Button", "click " + panel + "CloseButton");
             Until(run, g => Loaded("SingleAchievement"), tap: false);
-            Run(run, "wait 2", "click AchievementOkButton");
+            // The backpack's is tapped in the frame its reveal would pause the game (11 frames after
+            // the medal shows; a tap is two), the album's once shown.
+            if (panel == "Backpack")
+            {
+                while (UnityEngine.Object.FindObjectOfType<ShowSingleAchievement>().medals.Count(m => m.activeSelf) != 1)
+                    run.Execute("wait 0");
+                for (int frame = 0; frame < 9; frame++)
+                    run.Execute("wait 0");
+            }
+            else
+                run.Execute("wait 2");
+            run.Execute("click AchievementOkButton");
+            Assert.Equal(1f, Time.timeScale);
             Assert.False(Loaded("LevelGot"));
         }
         AnswerRight(run);
@@ -122,12 +134,13 @@ public class AchievementTests
         Assert.Contains("Enciclopedia/InfoPanel/Name: Wolf", shown);
         Assert.Contains("Enciclopedia/InfoPanel/Size: 1-1.6 m", shown);
         Assert.Contains("Enciclopedia/ListPanel/ListHolder/ListElement(Clone)/Name: Hedgehog", shown);
-        // The bear's row, in inches and pounds.
-        StateManager.instance.isMetric = false;
-        run.Execute("click ListHolder/ListElement(Clone)#4");
+        // The bear's row; the units switch shows it in inches and pounds, and again in metric units.
+        Run(run, "click ListHolder/ListElement(Clone)#4", "click UnitsButton");
         shown = run.Show();
         Assert.Contains("Enciclopedia/InfoPanel/Name: Brown bear", shown);
         Assert.Contains("Enciclopedia/InfoPanel/Weight: 220-880 lb", shown);
+        run.Execute("click UnitsButton");
+        Assert.Contains("Enciclopedia/InfoPanel/Weight: 100-400 kg", run.Show());
         run.Execute("click EnciclopediaCloseButton");
         Assert.Equal("scenes: MainMenu", run.Show().Split('\n')[0].Trim());
         Assert.Equal(1f, Time.timeScale);

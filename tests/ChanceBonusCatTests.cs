@@ -186,10 +186,11 @@ public class ChanceBonusCatTests
         gm.cats = new List<WayPoint.CatInTheSackType> { WayPoint.CatInTheSackType.SleepOneTurn,
             WayPoint.CatInTheSackType.LooseBonus, WayPoint.CatInTheSackType.None };
         gm.uiManager.cat.PrepareCat(gm.cats.ToArray());
-        Run(run, "click Sack1", "wait 2");
+        Run(run, "wait 1", "click Sack1", "wait 2");
         WayPoint.CatInTheSackType picked = gm.cats[1];
         Assert.Contains("Sack1/Text: " + Locale.GetLocalizedDialog("Cat in sack penalty " + ((int)picked + 1)), run.Show());
-        Run(run, "click CatCloseButton");
+        // A second sack is not picked once one has flipped.
+        Run(run, "click Sack0", "wait 2", "click CatCloseButton");
         Until(run, DieSpins);
         Assert.Empty(ann.backpack.stickers);
     }

@@ -11,15 +11,17 @@ public class GameTests
         GameManager gm = Until(run, DieSpins);
         Player ann = gm.players[0], bob = gm.players[1];
         Assert.True(gm.introPanel.activeSelf);
+        Assert.True(UnityEngine.GameObject.Find("IntroExplorer") != null && UnityEngine.GameObject.Find("IntroRescuer") == null);
         Assert.Same(ann, gm.currentPlayer);
         Run(run, "click IntroOkButton", "click Cube");
-        Until(run, DieSpins);
+        // Bob's move, typed as the turn passes (before his die spins), is made in place of his die.
+        Until(run, g => ann.waypoint.number == 3 && !DieSpins(g));
+        Run(run, "click MoveField", "type MoveField +12");
+        Until(run, g => g.uiManager.panelChance.gameObject.activeSelf);
         // A 3: cell 3 gives the fox's photo, and the turn passes.
         Assert.Equal(3, ann.waypoint.number);
         Assert.Equal(PhotoCard.ImageContent.Fox, Assert.Single(ann.album.photocards).imagecontent);
         Assert.Same(bob, gm.currentPlayer);
-        Run(run, "click MoveField", "type MoveField +12");
-        Until(run, g => g.uiManager.panelChance.gameObject.activeSelf);
         Run(run, "click ChancePanel");
         Until(run, DieSpins);
         Assert.Equal(Player.CurrentState.Sleeping, bob.state);

@@ -70,7 +70,8 @@ public class PhotoZooTests
         RawImage slot = album.glitch.transform.parent.GetComponent<RawImage>();
         Assert.Equal(6, ann.album.photocards.Count);
         Assert.NotNull(slot.texture);
-        Run(run, "click ClickBlocker", "wait 0.5");
+        // A tap on the close button lands on the blocker drawn over the album.
+        Run(run, "click AlbumCloseButton", "wait 0.5");
         Assert.True(album.glitch.gameObject.activeInHierarchy && album.glitch.color.a < 1);
         Assert.Null(slot.texture);
         run.Execute("wait 1");

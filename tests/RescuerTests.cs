@@ -72,6 +72,8 @@ public class RescuerTests
     public void TheFinishOfTheRescuerLineCrownsTheWinnerWithoutThePhotoBooth()
     {
         GameManager gm = NewGame();
+        Until(run, g => g.introPanel.activeSelf);
+        Assert.True(GameObject.Find("IntroRescuer") != null && GameObject.Find("IntroExplorer") == null);
         Move(7, g => g.uiManager.panelChance.gameObject.activeSelf, "ChancePanel");
         Move(8, g => g.players[1].waypoint.number == 8);
         Move(12, g => g.uiManager.panelWinner.gameObject.activeSelf);

@@ -424,7 +424,7 @@ namespace UnityEngine
         {
             if (s == null || s.handle == DontDestroyHandle) return false;
             foreach (var g in objects.ToArray())
-                if (!g.destroyed && g.transform.parentT == null && g.sceneHandle == s.handle) ScheduleDestroy(g, 0f);
+                if (!g.destroyed && g.transform.parentT == null && g.sceneHandle == s.handle) DestroyNow(g);
             scenes.Remove(s);
             if (activeScene == s.handle)
             {
