@@ -269,19 +269,19 @@ public class AchievementManager : MonoBehaviour
 		public void AddWin()
 		{
 			this.winCount++;
-			if (this.winCount >= 100)
+			if (this.winCount >= 20)
 			{
 				this.AddNew(AchievementManager.AchiementsType.Win20);
 			}
-			else if (this.winCount >= 50)
+			else if (this.winCount >= 10)
 			{
 				this.AddNew(AchievementManager.AchiementsType.Win10);
 			}
-			else if (this.winCount >= 30)
+			else if (this.winCount >= 5)
 			{
 				this.AddNew(AchievementManager.AchiementsType.Win5);
 			}
-			else if (this.winCount >= 10)
+			else if (this.winCount >= 3)
 			{
 				this.AddNew(AchievementManager.AchiementsType.Win3);
 			}

@@ -29,7 +29,7 @@ public class BonusActionPanelUI : MonoBehaviour {
             _t += Time.deltaTime;
             // PingPong bounces the height between 0 and its initial size; at 4x speed it flips
             // twice during the second.
-            transform.localScale = new Vector3(initScale.x, Mathf.PingPong(initScale.y, _t * 4f), initScale.z);
+            transform.localScale = new Vector3(initScale.x, Mathf.PingPong(_t * 4f, initScale.y), initScale.z);
             yield return null;
         }
         // Reset exactly, since the last frame's PingPong value can be anywhere in the range.

@@ -195,6 +195,7 @@ public class CameraControl : MonoBehaviour
 		// Detached before leaving photo mode so the camera draws to the screen again.
 		GetComponent<Camera>().targetTexture = null;
 		RenderTexture.active = null;
+		Destroy(rt);
 		GL.Clear(true, true, Color.clear);
 		InitPhoto (false, null);
 		GetComponent<Camera> ().aspect = aspect;

@@ -120,11 +120,11 @@ public class CatUI : MonoBehaviour
                 catButtonText[_id].gameObject.SetActive(true);
             }
 
-            catButton[_id].transform.localScale = new Vector3(Mathf.PingPong(initScale.y, time * 8), initScale.x, initScale.z);
+            catButton[_id].transform.localScale = new Vector3(Mathf.PingPong(time * 8, initScale.x), initScale.y, initScale.z);
 
             yield return null;
         }
-        transform.transform.localScale = initScale;
+        catButton[_id].transform.localScale = initScale;
 
         // Reads GameManager.cats, not the array given to PrepareCat. The two must list the sacks
         // in the same order.

@@ -296,9 +296,9 @@ public class ChanceManager : MonoBehaviour
                 
                 AudioManager.instance.PlayOnce(AudioManager.instance.lose);
 
-                // Checks only that any sticker exists; each Remove drops a Nut if one is present
-                // and otherwise changes nothing, yet the two-nut loss is still shown.
-                if (GameManager.instance.currentPlayer.backpack.stickers.Count > 0)
+                // Needs at least one Nut; each Remove drops a Nut if one is present, so a single
+                // Nut may be all that goes.
+                if (GameManager.instance.currentPlayer.backpack.stickers.Contains(WayPoint.BonusType.Nut))
 				{
 					GameManager.instance.uiManager.ShowLooseBonus(WayPoint.BonusType.Nuts2);
 					GameManager.instance.currentPlayer.backpack.stickers.Remove(WayPoint.BonusType.Nut);
@@ -317,7 +317,7 @@ public class ChanceManager : MonoBehaviour
 
                 AudioManager.instance.PlayOnce(AudioManager.instance.lose);
 
-                if (GameManager.instance.currentPlayer.backpack.stickers.Count > 0)
+                if (GameManager.instance.currentPlayer.backpack.stickers.Contains(WayPoint.BonusType.Nut))
                 {
                     GameManager.instance.uiManager.ShowLooseBonus(WayPoint.BonusType.Nut);
                     GameManager.instance.currentPlayer.backpack.stickers.Remove(WayPoint.BonusType.Nut);

@@ -55,6 +55,7 @@ public class FotoBoothController : MonoBehaviour
 
 		photoCam.targetTexture = null;
 		RenderTexture.active = null;
+		Destroy(rt);
 		GL.Clear(true, true, Color.clear);
 		GameManager.instance.uiManager.panelWinner.winImages[_id].texture = virtualPhoto;
 		// Hidden after the shot so this clone does not appear in the next photo.

@@ -552,11 +552,11 @@ public class GameManager : MonoBehaviour
                 uiManager.ClosePanels();
                 break;
             case WayPoint.CatInTheSackType.Loose2Nuts:
-                if (currentPlayer.backpack.stickers.Count > 0)
+                if (currentPlayer.backpack.stickers.Contains(WayPoint.BonusType.Nut))
                 {
                     uiManager.ShowLooseBonus(WayPoint.BonusType.Nut);
-                    // Each Remove takes away one Nut if there is one. The check above counts all
-                    // stickers, not just Nuts, so fewer than two Nuts may be removed.
+                    // Each Remove takes away one Nut if there is one. The check above needs only
+                    // one Nut, so a single Nut may be all that goes.
                     currentPlayer.backpack.stickers.Remove(WayPoint.BonusType.Nut);
                     currentPlayer.backpack.stickers.Remove(WayPoint.BonusType.Nut);
                     uiManager.inGamePlayersPanel.innerPlates[currentPlayer.playerid].UpdateBackSack();
@@ -567,7 +567,7 @@ public class GameManager : MonoBehaviour
                 }
                 break;
             case WayPoint.CatInTheSackType.Loose1Nuts:
-                if (currentPlayer.backpack.stickers.Count > 0)
+                if (currentPlayer.backpack.stickers.Contains(WayPoint.BonusType.Nut))
                 {
                     uiManager.ShowLooseBonus(WayPoint.BonusType.Nut);
                     currentPlayer.backpack.stickers.Remove(WayPoint.BonusType.Nut);
@@ -1268,9 +1268,11 @@ public class GameManager : MonoBehaviour
                 wpNumber = currentPlayer.waypoint.number;
                 // StopAllCoroutines also ends this StepBack and the DoStepsBack loop that called
                 // it, so those stop advancing. DoSteps then carries on forward with whatever
-                // leftSteps still holds.
+                // leftSteps still holds, once the backward-flashed cells are reset.
+                ClearCells(false);
                 StopAllCoroutines();                                                // to solve bug with double zoo scanning of player
                 StartCoroutine(DoSteps(leftSteps));
+                yield break;
             }
         }
         Vector3 targetDir = new Vector3();
@@ -1408,9 +1410,9 @@ public class GameManager : MonoBehaviour
         {
             targetWayPoint = currentPlayer.waypoint.nextPoint;
         }
-        // On the second-to-last cell, the facing direction is taken toward the following cell.
+        // On the main line's second-to-last cell, the facing direction is taken toward the last cell.
         // This avoids reading targetWayPoint.nextPoint past the end of the line.
-        if (wpNumber == field.wayPoints.Count - 2)
+        if (wpNumber == field.pl.linePoints.Count - 2)
         {
             targetDir = field.wayPoints[wpNumber + 1].place - currentPlayer.waypoint.place;
         }

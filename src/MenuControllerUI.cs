@@ -224,6 +224,7 @@ public class MenuControllerUI : MonoBehaviour
         {
 
             StateManager.instance.isLoading = true;
+            isLoading = true;
 
             //загружаем количество игроков
             for (int i = 0; i < playersPlates.Count; i++)
@@ -343,9 +344,8 @@ public class MenuControllerUI : MonoBehaviour
 
             for (int i = 0; i < StateManager.instance.numberOfPlayers; i++)
             {
-                // Reads the rendered text component rather than InputField.text; the name is
-                // overwritten with InputField.text further down.
-                string strName = playersPlates[i].GetComponent<PlayerPlateUI>().inputPlayerName.textComponent.text.Trim();
+                // Reads InputField.text, trimmed; the same name is written back further down.
+                string strName = playersPlates[i].GetComponent<PlayerPlateUI>().inputPlayerName.text.Trim();
                 // Creates the name record if missing, then looks up its id, so each name maps to
                 // one stored id.
                 if (!SqliteManager.instance.ExistPlayerName(strName))
@@ -377,7 +377,7 @@ public class MenuControllerUI : MonoBehaviour
 
             for (int i = 0; i < StateManager.instance.numberOfPlayers; i++)
             {
-                StateManager.instance.initPlayers[i].Playername = playersPlates[i].GetComponent<PlayerPlateUI>().inputPlayerName.text;
+                StateManager.instance.initPlayers[i].Playername = playersPlates[i].GetComponent<PlayerPlateUI>().inputPlayerName.text.Trim();
                 AchievementManager.instance.SaveAchievement(StateManager.instance.initPlayers[i].achievement);
             }
                 SqliteManager.instance.InsertGame(StateManager.instance.initPlayers.ToArray());

@@ -14,8 +14,8 @@ public static class StaticMethods {
 		public static void Shuffle<T>(this IList<T> list){
 			for (int i = 0; i < list.Count; i++){
 				// The int overload of Random.Range excludes the maximum, so indices are
-				// 0..Count-2.
-				int rnd = UnityEngine.Random.Range (0, list.Count - 1);
+				// i..Count-1 (Fisher-Yates).
+				int rnd = UnityEngine.Random.Range (i, list.Count);
 				T vol = list [rnd];
 				list [rnd] = list [i];
 				list [i] = vol;
@@ -85,7 +85,7 @@ public static class StaticMethods {
 				float t = 1;
 				while(t > 0) {
 					t -= Time.deltaTime*rate;
-					thisTransform.localScale = Vector3.Lerp(startScale, endScale, t);
+					thisTransform.localScale = Vector3.Lerp(endScale, startScale, t);
 					yield return null;
 				}
 			}
@@ -114,7 +114,7 @@ public static class StaticMethods {
 			float t = 1;
 			while(t > 0) {
 				t -= Time.deltaTime*rate;
-				thisSprite.color = Color.Lerp(startColor, endColor, t);
+				thisSprite.color = Color.Lerp(endColor, startColor, t);
 				yield return null;
 			}
 		}
@@ -171,7 +171,7 @@ public static class StaticMethods {
 			_t += Time.deltaTime / seconds;
 
 			// PingPong oscillates the x scale between 0 and startScale.x as _t grows.
-			thisTransform.localScale = new Vector3(Mathf.PingPong(startScale.x, _t*4), startScale.y, startScale.z);
+			thisTransform.localScale = new Vector3(Mathf.PingPong(_t*4, startScale.x), startScale.y, startScale.z);
 			yield return null;
 		}
 

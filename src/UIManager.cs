@@ -665,10 +665,10 @@ public class UIManager : MonoBehaviour
         // closes the album by itself after two seconds, as it does a lost-photo album.
         if (GameManager.instance.CheckPhotosNumber())
         {
+            photoHolder.gameObject.SetActive(false);
             if (!GameManager.instance.currentPlayer.zooShown)
             {
                 GameManager.instance.currentPlayer.zooShown = true;
-                photoHolder.gameObject.SetActive(false);
                 if (!StateManager.instance.isSecondLine)
                 {
                     ShowPhotoAlbum(GameManager.instance.currentPlayer.playerid);

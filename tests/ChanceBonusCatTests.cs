@@ -114,6 +114,9 @@ public class ChanceBonusCatTests
         Assert.Contains("BonusPanel/BonusText: Without a compass you get lost. Go back one cell.", run.Show());
         Run(run, "click BonusPanel");   // not heard while the card flips
         Assert.True(gm.uiManager.bonusActionPanel.gameObject.activeSelf);
+        // The card's height bounces down to nothing and back as it flips.
+        run.Execute("wait 0.2");
+        Assert.True(Lowest(run, 10, () => gm.uiManager.bonusActionPanel.transform.localScale.y) < 0.3f);
         Run(run, "wait 1", "click BonusPanel");
         Until(run, DieSpins);
         Assert.Equal(3, ann.waypoint.number);

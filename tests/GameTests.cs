@@ -61,6 +61,7 @@ public class GameTests
         CommandRunner run = NewGame(dir);
         StateManager.instance.seedRand = new Die(3);
         GameManager gm = Until(run, DieSpins);
+        gm.players[0].achievement.winCount = 2;   // as after two earlier wins
         // Ann types a 7: the chance card's ladder takes her to cell 29; Bob throws a 3.
         Run(run, "click MoveField", "type MoveField +7");
         Until(run, g => g.uiManager.panelChance.gameObject.activeSelf);
@@ -77,5 +78,10 @@ public class GameTests
         Assert.True(gm.uiManager.buttonSettings.homeButton.activeInHierarchy);
         Assert.False(gm.uiManager.dockCamButton.gameObject.activeSelf);
         Assert.NotNull(gm.uiManager.panelWinner.winImages[2].texture);
+        Assert.True(gm.players[0].achievement.gotAchievements[(int)AchievementManager.AchiementsType.Win3]);
+        // The last hop faced along the line to the finish cell; the winner then turned round.
+        int last = gm.field.pl.linePoints.Count - 1;
+        UnityEngine.Vector3 lastHop = gm.field.wayPoints[last].place - gm.field.wayPoints[last - 1].place;
+        Assert.True(UnityEngine.Vector3.Dot(gm.players[0].fishka.forward, lastHop.normalized) < -0.99f);
     }
 }

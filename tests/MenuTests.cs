@@ -29,10 +29,16 @@ public class MenuTests
     {
         string dir = NewDir();
         CommandRunner run = AtPlates(dir, "ButtonExplorer");
-        StartGame(run, new[] { "Anna", "Boris", "Robo" }, 3);
+        // A tap on the difficulty turns the plate: its width shrinks to nothing and back.
+        Run(run, "click Difficulty1", "wait 0.1");
+        Assert.True(Lowest(run, 8, () => GameObject.Find("Difficulty1").transform.localScale.x) < 0.3f);
+        run.Execute("wait 0.5");
+        // Boris's name is typed with a space before it.
+        StartGame(run, new[] { "Anna", " Boris", "Robo" }, 3);
         run.Execute("wait 2");
 
         Assert.Contains("scenes: Game", run.Show());
+        Assert.Equal("Boris", StateManager.instance.initPlayers[1].Playername);
         Assert.Equal("Anna:0 Boris:0 Robo:2", Sql(dir, "SELECT group_concat(namePlayer || ':' || sex, ' ') FROM player"));
         Assert.Equal("1 2 3 0", Sql(dir, "SELECT playerIdOne || ' ' || playerIdTwo || ' ' || playerIdThree || ' ' || typeGame FROM game WHERE endGame=?", 0));
     }

@@ -81,6 +81,18 @@ static class Play
             && gm.cubeGenerator.GetComponent<Collider>().enabled;
     }
 
+    // The lowest value read after each of the given number of frames (an animation's deepest point).
+    public static float Lowest(CommandRunner run, int frames, Func<float> read)
+    {
+        float low = float.MaxValue;
+        for (int i = 0; i < frames; i++)
+        {
+            run.Execute("wait 0");
+            low = Math.Min(low, read());
+        }
+        return low;
+    }
+
     // A die that shows the given faces in turn, then the last one (Cube reads seedRand.Next(99, 601) / 100).
     public class Die : System.Random
     {

@@ -12,7 +12,7 @@ namespace System
         /// </summary>
         public static void Shuffle<T>(this T[] array)
         {
-            rng = new System.Random();
+            rng = new System.Random(rng.Next());
             int n = array.Length;
             while (n > 1)
             {
