@@ -20,6 +20,7 @@ public class CheckConnection : MonoBehaviour  {
             if (_t >= limit)
             {
                 StateManager.instance.isInternet = Enums.IsInternet.offline;
+                www.Dispose();
                 yield break;
             }
             yield return null;

@@ -26,8 +26,7 @@ public class LocalHTMLSceneManager : MonoBehaviour
 	}	
 
 	/// <summary>
-	/// An existing "WebView" object is reused, but a new UniWebView component is added to it on
-	/// every call.
+	/// An existing "WebView" object is reused, with its UniWebView component if it has one.
 	/// </summary>
 	private UniWebView CreateWebView()
 	{
@@ -35,7 +34,10 @@ public class LocalHTMLSceneManager : MonoBehaviour
 		if (go == null) {
 			go = new GameObject("WebView");
 		}
-		UniWebView webView = go.AddComponent<UniWebView>(); 
+		UniWebView webView = go.GetComponent<UniWebView>();
+		if (webView == null) {
+			webView = go.AddComponent<UniWebView>();
+		}
 		webView.toolBarShow= true;
 		return webView;
 

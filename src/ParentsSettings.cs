@@ -52,6 +52,7 @@ public class ParentsSettings : MonoBehaviour {
             countQuestion.text = curObject.COUNT_QUESTION;
             countSets.text = curObject.COUNT_SETS;
         }
+        www.Dispose();
     }
 
     public void ClickedSocialButton()

@@ -36,8 +36,8 @@ public class ServerApi : TTMonoBehaviour
         StartCoroutine(RequestAnswer(url));
     }
     /// <summary>
-    /// The limit counts frame time in seconds. On timeout the internet state becomes offline and no
-    /// answer is parsed.
+    /// The limit counts frame time in seconds. On timeout the internet state becomes offline, no
+    /// answer is parsed, and statusRequest returns to none with the answer fields empty.
     /// </summary>
     private IEnumerator RequestAnswer(string url, float limit = 10f)
     {
@@ -49,6 +49,7 @@ public class ServerApi : TTMonoBehaviour
             if (_t >= limit)
             {
                 StateManager.instance.isInternet = Enums.IsInternet.offline;
+                statusRequest = Enums.IsRequest.none;
                 yield break;
             }
             yield return null;
@@ -94,6 +95,7 @@ public class ServerApi : TTMonoBehaviour
             tempResult = www.downloadHandler.text;
             statusRequest = Enums.IsRequest.finish;
         }
+        www.Dispose();
     }
     private IEnumerator GetWWW(string url)
     {

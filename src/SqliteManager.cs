@@ -199,6 +199,11 @@ public class SqliteManager : MonoBehaviour
 
             Debug.Log("Complete update DB");
         }
+        else
+        {
+            DbClose(dbCopy);
+            DbClose(db);
+        }
 
         // Opens a new connection on the live path, whether or not an upgrade ran.
         InitDB();
@@ -717,7 +722,7 @@ public class SqliteManager : MonoBehaviour
 
         for (int i = 1; i < setsArrTable.GetLength(1) - 1; i++)
         {
-            endQuery = endQuery + " idSets=" + setsArrTable[0, i] + " AND";
+            endQuery = endQuery + " idSets=" + setsArrTable[0, i] + " OR";
         }
 
         endQuery = endQuery.Remove(endQuery.Length - 3);

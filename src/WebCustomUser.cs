@@ -71,7 +71,7 @@ public class WebCustomUser : MonoBehaviour {
     /// <summary>
     /// Two-step download chain. Step 0 fetches the questions for idSets and stores them, then
     /// starts step 1, which fetches the sets, stores them and reloads the page. A request error at
-    /// either step is only logged and ends the chain.
+    /// either step is logged, gives the toolbar back and ends the chain.
     /// </summary>
     IEnumerator GetSets(string url, int number, int idSets, UniWebView uniWebV)
     {
@@ -80,6 +80,7 @@ public class WebCustomUser : MonoBehaviour {
         if (www.isError)
         {
             Debug.Log(www.error);
+            uniWebV.ShowToolBar(true);
         }
         else
         {
@@ -105,6 +106,7 @@ public class WebCustomUser : MonoBehaviour {
 				uniWebV.Show();
             }
         }
+        www.Dispose();
     }
 
     /// <summary>

@@ -114,9 +114,9 @@ public class LoadTextsFromApi : MonoBehaviour
                      res = ServApi.finalResult;
                 ServApi.ClearAnswers();
 
-                // An empty response leaves the stored version unchanged, so the file is checked
-                // again next time.
-                if (res.Length > 0)
+                // An empty or missing response leaves the stored version unchanged, so the file is
+                // checked again next time.
+                if (!string.IsNullOrEmpty(res))
                 {
                     // Texts, dialogs and encyclopedias are written Base64-encoded under
                     // persistentDataPath. Sets and questions go into SQLite and get no file.
@@ -164,12 +164,12 @@ public class LoadTextsFromApi : MonoBehaviour
     
     IEnumerator StartPreLoad() {
         
-        // Offline still sets textsLoaded so launch continues with the built-in content. Any other
-        // state is re-checked every 0.1 s.
+        // Offline or disabled still sets textsLoaded so launch continues with the built-in content.
+        // Any other state is re-checked every 0.1 s.
         if (StateManager.instance.isInternet == Enums.IsInternet.online) {
             Debug.Log("Start Load file");
             StartCoroutine(StartLoad());
-        } else if (StateManager.instance.isInternet == Enums.IsInternet.offline) {
+        } else if (StateManager.instance.isInternet == Enums.IsInternet.offline || StateManager.instance.isInternet == Enums.IsInternet.disable) {
             Debug.Log("Low speed internet, not start load");
             launchScreen.textsLoaded = true;
         } else {

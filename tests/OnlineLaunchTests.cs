@@ -14,6 +14,20 @@ public class OnlineLaunchTests
         return ErrorLog(() => Assert.Contains("percents: 100%", ShowAtMenu(Launch(dir, webRoot))));
     }
 
+    // A copy of the server's data folder, to serve changed files from.
+    static string DataCopy()
+    {
+        string data = NewDir();
+        string source = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data");
+        foreach (string file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
+        {
+            string copy = data + file.Substring(source.Length);
+            Directory.CreateDirectory(Path.GetDirectoryName(copy));
+            File.Copy(file, copy);
+        }
+        return data;
+    }
+
     [Fact]
     public void OnlineLaunchStoresNewerContentAndTheNextOneDownloadsNothing()
     {
@@ -44,14 +58,8 @@ public class OnlineLaunchTests
     [Fact]
     public void ServerVersionAtBuildVersionRemovesTheStoredCopy()
     {
-        string data = NewDir();
-        string source = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data");
-        foreach (string file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
-        {
-            string copy = data + file.Substring(source.Length).Replace("Texts.2.", "Texts.1.");
-            Directory.CreateDirectory(Path.GetDirectoryName(copy));
-            File.Copy(file, copy);
-        }
+        string data = DataCopy();
+        File.Move(Path.Combine(data, "files", "en", "Texts.2.csv"), Path.Combine(data, "files", "en", "Texts.1.csv"));
         ContentServer newer = ContentServer.Start(0), older = ContentServer.Start(0, data);
         string dir = NewDir();
         try
@@ -65,6 +73,40 @@ public class OnlineLaunchTests
             Assert.Equal("Add explorer", LocaleManager.instance.mainTexts["add_player"]);
         }
         finally { newer.Stop(); older.Stop(); }
+    }
+
+    // The new sets file lists the bundled set too: its questions, missing from the new questions file, go inactive.
+    [Fact]
+    public void TheSetsListedByTheServerHaveTheirOldQuestionsMadeInactive()
+    {
+        string data = DataCopy();
+        File.AppendAllText(Path.Combine(data, "files", "en", "sets.2.csv"), "2147480001,Forest friends,1,1,2\n");
+        ContentServer server = ContentServer.Start(0, data);
+        string dir = NewDir();
+        try
+        {
+            LaunchLogged(dir, Root(server));
+            Assert.Equal("0", Sql(dir, "SELECT COUNT(*) FROM question WHERE idSets=? AND active=?", 2147480001, 1));
+            Assert.NotEqual("0", Sql(dir, "SELECT COUNT(*) FROM question WHERE idSets=? AND active=?", 2147480002, 1));
+        }
+        finally { server.Stop(); }
+    }
+
+    // The server goes away after the connection check: the request in flight times out, and the
+    // launch goes on offline.
+    [Fact]
+    public void AServerLostMidLaunchEndsTheRequestAndTheLaunchGoesOnOffline()
+    {
+        ContentServer server = ContentServer.Start(0);
+        CommandRunner run = Launch(NewDir(), Root(server));
+        for (int i = 0; i < 100 && StateManager.instance.isInternet != Enums.IsInternet.online; i++)
+            run.Execute("wait 0.1");
+        ServerApi api = UnityEngine.Object.FindObjectOfType<ServerApi>();
+        server.Stop();
+        for (int i = 0; i < 200 && StateManager.instance.isInternet != Enums.IsInternet.offline; i++)
+            run.Execute("wait 0.1");
+        Assert.Equal(Enums.IsRequest.none, api.statusRequest);
+        Assert.Contains("percents: 100%", ShowAtMenu(run));
     }
 
     [Fact]

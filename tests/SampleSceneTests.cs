@@ -32,11 +32,11 @@ public class SampleSceneTests
         CommandRunner run = Open("LocalHTML", "0.1");
         run.Execute("click LoadFromFile");
         Assert.Contains("WebView [web]: file://", run.Show());
+        Assert.EndsWith("/StreamingAssets/sample.html", GameObject.Find("WebView").GetComponent<UniWebView>().url);
         run.Execute("click LoadFromText");
-        UniWebView[] views = GameObject.Find("WebView").GetComponents<UniWebView>();
-        Assert.EndsWith("/StreamingAssets/sample.html", views[0].url);
-        Assert.Equal(UnityEngine.Object.FindObjectOfType<LocalHTMLSceneManager>().htmlText, views[1].html);
-        Assert.True(views[1].visible && views[1].toolBarShow);
+        UniWebView view = Assert.Single(GameObject.Find("WebView").GetComponents<UniWebView>());
+        Assert.Equal(UnityEngine.Object.FindObjectOfType<LocalHTMLSceneManager>().htmlText, view.html);
+        Assert.True(view.visible && view.toolBarShow);
     }
 
     [Fact]
