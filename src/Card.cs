@@ -41,6 +41,10 @@ public class Card
     public Card(CardType _cardtype, string _cardimageUrl, int _correctanswer, string _cardtext, List<string> answerList)
     {
         cardtype = _cardtype;
+        cardImageUrl = _cardimageUrl;
+        correctAnswer = _correctanswer;
+        cardText = _cardtext;
+        answerTextList = answerList;
     }
 
     /// <summary>
