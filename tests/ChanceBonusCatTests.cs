@@ -5,7 +5,7 @@ using Xunit;
 using static WayPoint.BonusType;
 using static Play;
 
-// Chance cards, bonus cells with the backpack, and the cat in the sack (issue 7).
+// Chance cards, bonus cells with the backpack, and the cat in the sack.
 public class ChanceBonusCatTests
 {
     CommandRunner run;
