@@ -701,7 +701,7 @@ public class SqliteManager : MonoBehaviour
     public void UpdateFirstHelpView(int value)
     {
         Dictionary<string, string> myDic = new Dictionary<string, string>();
-        myDic.Add("firstHelpView", Convert.ToInt32(value).ToString());
+        myDic.Add("firstHelpView", value.ToString());
         UpdateTableDB("setting", myDic, null);
     }
     /// <summary>
@@ -1510,12 +1510,12 @@ public class SqliteManager : MonoBehaviour
             "zooPassed"
         };
 
-        // Each player starts with state 2, waypoint 0 and zooPassed 0.
+        // Each player starts with state Waiting, waypoint 0 and zooPassed 0.
         for (int i = 0; i < playerArr.Length; i++)
         {
             Debug.Log("tempGame::Insert" + i);
             valueUnknow.Add(playerArr[i].playerIdDB.ToString());
-            valueUnknow.Add(2.ToString());
+            valueUnknow.Add(((int)Player.CurrentState.Waiting).ToString());
             valueUnknow.Add("0");
             valueUnknow.Add("0");
         }
