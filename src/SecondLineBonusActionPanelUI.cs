@@ -46,26 +46,26 @@ public class SecondLineBonusActionPanelUI : MonoBehaviour
     {
         mainText.text = Locale.GetLocalizedDialog(bonusText);
         Debug.Log("MainText::" + mainText.text + "::" + bonusText);
-        int counter = 0;
-        // counter is how many stickers the bonus needs: 1, 2 or 3. Any other type leaves it at 0.
+        int stickersNeeded = 0;
+        // stickersNeeded is how many stickers the bonus needs: 1, 2 or 3. Any other type leaves it at 0.
         switch (wp.bonusNeeded)
         {
             case WayPoint.BonusType.Nut:
-                counter = 1;
+                stickersNeeded = 1;
                 break;
             case WayPoint.BonusType.Nuts2:
-                counter = 2;
+                stickersNeeded = 2;
                 break;           
             case WayPoint.BonusType.Nuts3:
-                counter = 3;
+                stickersNeeded = 3;
                 break;
         }
 
         
         // Too few stickers means a penalty. Past zooExitNumber the bar is 10 higher, so Nuts2 then
         // needs 12.
-        bool penalty = GameManager.instance.currentPlayer.backpack.stickers.Count < counter ||
-            (GameManager.instance.currentPlayer.waypoint.number > GameManager.instance.field.zooExitNumber && GameManager.instance.currentPlayer.backpack.stickers.Count < counter +10);
+        bool penalty = GameManager.instance.currentPlayer.backpack.stickers.Count < stickersNeeded ||
+            (GameManager.instance.currentPlayer.waypoint.number > GameManager.instance.field.zooExitNumber && GameManager.instance.currentPlayer.backpack.stickers.Count < stickersNeeded +10);
 
         // bonusText must be at least 12 characters long, with an integer from index 12 on. That
         // number picks the penalty text.
@@ -107,9 +107,9 @@ public class SecondLineBonusActionPanelUI : MonoBehaviour
     {
         Disable();
         Image img = ChanceUI.chancePic;
-        Sprite s = GameManager.instance.field.pl.frontCardsSprites[wpNumber].gameObject.GetComponent<SpriteRenderer>().sprite;
-        GameManager.instance.uiManager.cardIndicator.spriteIndicator.sprite = s;
-        img.sprite = s;
+        Sprite frontSprite = GameManager.instance.field.pl.frontCardsSprites[wpNumber].gameObject.GetComponent<SpriteRenderer>().sprite;
+        GameManager.instance.uiManager.cardIndicator.spriteIndicator.sprite = frontSprite;
+        img.sprite = frontSprite;
         ChanceUI.message.text = bigButton.GetComponentInChildren<Text>().text;
         ChanceUI.gameObject.SetActive(true);
         GameManager.instance.GetComponent<BonusActionManager>().isSecondClick = true;
