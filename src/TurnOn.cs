@@ -23,9 +23,9 @@ public class TurnOn : MonoBehaviour {
     /// </summary>
     public void Select()
     {
-        foreach (TurnOn obj in GameManager.instance.uiManager.photoalbum.transform.GetComponentsInChildren<TurnOn>())
+        foreach (TurnOn photo in GameManager.instance.uiManager.photoalbum.transform.GetComponentsInChildren<TurnOn>())
         {
-            obj.Reset();
+            photo.Reset();
         }
         photoName.fontStyle = FontStyle.Bold;
         photoFrame.color = new Color(.6f, .4f, .2f);
