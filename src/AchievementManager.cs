@@ -43,9 +43,9 @@ public class AchievementManager : MonoBehaviour
 				AchievementManager._instance = (UnityEngine.Object.FindObjectOfType(typeof(AchievementManager)) as AchievementManager);
 				if (AchievementManager._instance == null)
 				{
-					GameObject gameObject = new GameObject("_AchievementManager");
-					UnityEngine.Object.DontDestroyOnLoad(gameObject);
-					AchievementManager._instance = gameObject.AddComponent<AchievementManager>();
+					GameObject managerObject = new GameObject("_AchievementManager");
+					UnityEngine.Object.DontDestroyOnLoad(managerObject);
+					AchievementManager._instance = managerObject.AddComponent<AchievementManager>();
 				}
 			}
 			return AchievementManager._instance;
@@ -70,9 +70,9 @@ public class AchievementManager : MonoBehaviour
 		// must parse as an int, or Convert.ToInt32 throws.
 		this.currentAchievements = new List<AchievementManager.Achievement>();
 		List<string> allPlayerIds = SqliteManager.instance.GetAllPlayerIds();
-		foreach (string a in allPlayerIds)
+		foreach (string playerId in allPlayerIds)
 		{
-			this.currentAchievements.Add(this.LoadAchievement(Convert.ToInt32(a)));
+			this.currentAchievements.Add(this.LoadAchievement(Convert.ToInt32(playerId)));
 		}
 	}
 
@@ -146,38 +146,38 @@ public class AchievementManager : MonoBehaviour
 		/// </summary>
 		public void CheckLevel()
 		{
-			int num = 0;
-			foreach (bool flag in this.gotAchievements)
+			int gotCount = 0;
+			foreach (bool isGot in this.gotAchievements)
 			{
-				if (flag)
+				if (isGot)
 				{
-					num++;
+					gotCount++;
 				}
 			}
-			AchievementManager.LevelType levelType = this.level;
-			if (num >= 23)
+			AchievementManager.LevelType previousLevel = this.level;
+			if (gotCount >= 23)
 			{
 				this.level = AchievementManager.LevelType.Expert;
 			}
-			else if (num >= 17)
+			else if (gotCount >= 17)
 			{
 				this.level = AchievementManager.LevelType.Master;
 			}
-			else if (num >= 12)
+			else if (gotCount >= 12)
 			{
 				this.level = AchievementManager.LevelType.Senior;
 			}
-			else if (num >= 7)
+			else if (gotCount >= 7)
 			{
 				this.level = AchievementManager.LevelType.Junior;
 			}
-			else if (num >= 3)
+			else if (gotCount >= 3)
 			{
 				this.level = AchievementManager.LevelType.Newbie;
 			}
 			// Only an actual level change writes the level into the current player's record, saves
 			// it, shows the level banner and re-inits the in-game player plates.
-			if (this.level != levelType)
+			if (this.level != previousLevel)
 			{
 				GameManager.instance.currentPlayer.achievement.level = this.level;
 				AchievementManager.instance.SaveAchievement(GameManager.instance.currentPlayer.achievement);
@@ -298,22 +298,22 @@ public class AchievementManager : MonoBehaviour
 		/// </summary>
 		public void AddDays()
 		{
-			DateTime t = DateTime.Now;
-			DateTime t2 = Convert.ToDateTime(this.dateStarted);
-			DateTime t3 = Convert.ToDateTime(this.dateLastPlayed);
-			TimeSpan timeSpan = t.Subtract(t3);
-			double totalDays = timeSpan.TotalDays;
-			if (totalDays > 1.0)
+			DateTime now = DateTime.Now;
+			DateTime started = Convert.ToDateTime(this.dateStarted);
+			DateTime lastPlayed = Convert.ToDateTime(this.dateLastPlayed);
+			TimeSpan timeSpan = now.Subtract(lastPlayed);
+			double daysSinceLastPlayed = timeSpan.TotalDays;
+			if (daysSinceLastPlayed > 1.0)
 			{
 				this.dateLastPlayed = (this.dateStarted = DateTime.Now.ToString());
 				this.daysPlayed = 0;
 			}
 			else
 			{
-				timeSpan = t.Subtract(t2);
-				double totalDays2 = timeSpan.TotalDays;
+				timeSpan = now.Subtract(started);
+				double daysSinceStart = timeSpan.TotalDays;
 				this.dateLastPlayed = DateTime.Now.ToString();
-				this.daysPlayed = (int)totalDays2;
+				this.daysPlayed = (int)daysSinceStart;
 			}
 			if (this.daysPlayed >= 9)
 			{
