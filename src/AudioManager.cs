@@ -119,17 +119,17 @@ public class AudioManager : MonoBehaviour
 	/// lfolder is only logged. Speech uses the TTS engine's current settings and happens only once
 	/// the engine reports it is initialized.
 	/// </summary>
-	public static void SayFromFolder(string string1, Locale.LanguageFolders lfolder)
+	public static void SayFromFolder(string text, Locale.LanguageFolders lfolder)
 	{
 		if (TTSManager.IsInitialized())
 		{
-			TTSManager.Speak(string1, false, TTSManager.STREAM.Music, 1f, 0f);
+			TTSManager.Speak(text, false, TTSManager.STREAM.Music, 1f, 0f);
 		}
 		else
 		{
 			UnityEngine.Debug.Log("Don't Initialized");
 		}
-		MonoBehaviour.print("speaking " + string1 + " " + lfolder);
+		MonoBehaviour.print("speaking " + text + " " + lfolder);
 	}
 
 	public void PlayOnce(AudioClip _ac)
@@ -150,11 +150,11 @@ public class AudioManager : MonoBehaviour
 		{
 			if (AudioManager._instance == null)
 			{
-				GameObject gameObject = GameObject.FindGameObjectWithTag("MainManager");
-				AudioManager._instance = gameObject.GetComponent<AudioManager>();
+				GameObject mainManager = GameObject.FindGameObjectWithTag("MainManager");
+				AudioManager._instance = mainManager.GetComponent<AudioManager>();
 				if (!AudioManager._instance)
 				{
-					AudioManager._instance = gameObject.AddComponent<AudioManager>();
+					AudioManager._instance = mainManager.AddComponent<AudioManager>();
 				}
 			}
 			return AudioManager._instance;
@@ -183,8 +183,8 @@ public class AudioManager : MonoBehaviour
 	{
 		// The message is a numeric status: 0 means success and -1 means error; other values are
 		// ignored. int.Parse throws on non-numeric text.
-		int num = int.Parse(message);
-		switch (num)
+		int status = int.Parse(message);
+		switch (status)
 		{
 		case 0:
 			UnityEngine.Debug.Log("TTSManager::SUCCESS");
