@@ -21,7 +21,7 @@ public class PlayerStateUI : MonoBehaviour
     /// </summary>
     public void SwitchState()
     {
-        bool test = true;
+        bool othersAreBots = true;
 
         SwitchSex();
 
@@ -36,12 +36,12 @@ public class PlayerStateUI : MonoBehaviour
                 if (menuController.playersPlates[i].GetComponent<PlayerPlateUI>().btnHuman.gameObject.
                                         GetComponent<PlayerStateUI>().isHuman)
                 {
-                    test = false;
+                    othersAreBots = false;
                 }
             }                
         }
 
-        if (test && myState==PlayerStateEnum.Robot)
+        if (othersAreBots && myState==PlayerStateEnum.Robot)
         {
             SwitchSex();
         }
