@@ -66,7 +66,7 @@ public class MenuControllerUI : MonoBehaviour
 
             // The human flag comes from the stored sex value: 2 means computer (Robot is the third
             // enum entry, index 2), anything else is human.
-            Player lplayer = new Player(id, name, (sex == 2) ? false : true, Color.white,
+            Player lplayer = new Player(id, name, (sex == (int)PlayerStateUI.PlayerStateEnum.Robot) ? false : true, Color.white,
                                          colorId,
                                          new WayPoint(Vector3.zero),
                                          (Player.Difficulty)diff,
@@ -306,7 +306,7 @@ public class MenuControllerUI : MonoBehaviour
     public void LoadMainGame()
     {
 
-        bool checkedNames = false;
+        bool hasEmptyName = false;
         
         for (int i = 0; i < StateManager.instance.numberOfPlayers; i++)
         {
@@ -327,14 +327,14 @@ public class MenuControllerUI : MonoBehaviour
             if (playersPlates[i].GetComponent<PlayerPlateUI>().inputPlayerName.text.Trim().Length == 0)
             {
                 Debug.Log("n:1;" + i);
-                checkedNames = true;
+                hasEmptyName = true;
                 playersPlates[i].GetComponent<PlayerPlateUI>().PlayAnimataionError();
 
             }
            
         }
 
-        if (!checkedNames)
+        if (!hasEmptyName)
         {
             isLoading = true;
             AudioManager.instance.PlayOnce(AudioManager.instance.startSound);
