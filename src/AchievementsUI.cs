@@ -77,7 +77,7 @@ public class AchievementsUI : MonoBehaviour {
                 arrSingleUI.Add(singleUI);
                 continue;
             }
-            GameObject go = Instantiate(singleUI.gameObject) as GameObject;
+            GameObject go = Instantiate(singleUI.gameObject);
             // false keeps the clone's local layout values instead of its world position.
             go.transform.SetParent(singleUI.transform.parent, false);
             SingleAchievementUI sau = go.GetComponent<SingleAchievementUI>();

@@ -23,7 +23,7 @@ public class BackPackUI : MonoBehaviour {
     public void InitBackSack() {
         if (StateManager.instance.isSecondLine) {
             for (int i = 0; i < 30; i++) {
-                GameObject go = Instantiate(singleBonus.gameObject) as GameObject;
+                GameObject go = Instantiate(singleBonus.gameObject);
                 SingleBonusUI sbu = go.GetComponent<SingleBonusUI>();
                 innerStickers.Add(sbu);
                 sbu.transform.SetParent(bonusesPanel, false);
@@ -33,7 +33,7 @@ public class BackPackUI : MonoBehaviour {
             }
         } else {
             for (int i = 0; i < 13; i++) {
-                GameObject go = Instantiate(singleBonus.gameObject) as GameObject;
+                GameObject go = Instantiate(singleBonus.gameObject);
                 SingleBonusUI sbu = go.GetComponent<SingleBonusUI>();
                 innerStickers.Add(sbu);
                 sbu.transform.SetParent(bonusesPanel, false);

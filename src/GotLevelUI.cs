@@ -26,7 +26,7 @@ public class GotLevelUI : MonoBehaviour
         selectedId = (int)AchievementManager.instance.currentLevel;// Get current level. 
 
         // levelName.text gets localized text from localization database. Using level key is - "level_" + currentLevel;
-        levelName.text = Locale.GetLocalized("level_" + ((int)selectedId).ToString());
+        levelName.text = Locale.GetLocalized("level_" + selectedId.ToString());
         
         
         //Set all stars disabled

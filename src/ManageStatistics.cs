@@ -77,13 +77,13 @@ public class ManageStatistics : MonoBehaviour {
 			string countGames = allUserSatistic[i,4];
 			string topScore = allUserSatistic[i,5];
 
-			GameObject statics = (GameObject) Instantiate(lineStatics);
+			GameObject statics = Instantiate(lineStatics);
 			statics.transform.SetParent(parentStatics.transform);
 
 			GameObject lineSplit = null;
 			// The last row gets no splitter.
 			if (i != (allUserSatistic.GetLength(0)-1)) {
-				lineSplit = (GameObject) Instantiate(lineSplits);
+				lineSplit = Instantiate(lineSplits);
 				lineSplit.transform.SetParent(parentStatics.transform);
 				lineSplit.transform.localScale = new Vector3(1f, 1f, 1f);
 			}
@@ -110,12 +110,12 @@ public class ManageStatistics : MonoBehaviour {
 			string diffSets = allUserSatistic[i,5];
 			string score = allUserSatistic[i,6];
 
-			GameObject statics = (GameObject) Instantiate(lineStaticsSecond);
+			GameObject statics = Instantiate(lineStaticsSecond);
 			statics.transform.SetParent(parentStaticsSecond.transform);
 
 			GameObject lineSplit = null;
 			if (i != (allUserSatistic.GetLength(0)-1)) {
-				lineSplit = (GameObject) Instantiate(lineSplits);
+				lineSplit = Instantiate(lineSplits);
 				lineSplit.transform.SetParent(parentStaticsSecond.transform);
 				lineSplit.transform.localScale = new Vector3(1f, 1f, 1f);
 			}
@@ -149,7 +149,7 @@ public class ManageStatistics : MonoBehaviour {
 			string isAnodResul = allSetsSatistic[i,9];
 			string name = allSetsSatistic[i,10];
 
-			GameObject statics = (GameObject) Instantiate(lineStaticsThrid);
+			GameObject statics = Instantiate(lineStaticsThrid);
 			statics.transform.SetParent(parentStaticsThrid.transform);
 
 			var statict = statics.GetComponent<ElementStatisticsLvl3>();
