@@ -137,23 +137,23 @@ public class ManageStatistics : MonoBehaviour {
 		for (int i=0;i<allSetsSatistic.GetLength(0);i++) {
 			// The first three columns are 0 or 1 flags; int.Parse throws on any other text,
 			// including an empty value.
-			bool sets = System.Convert.ToBoolean(int.Parse(allSetsSatistic[i,0]));
-			bool slider = System.Convert.ToBoolean(int.Parse(allSetsSatistic[i,1]));
-			bool speach = System.Convert.ToBoolean(int.Parse(allSetsSatistic[i,2]));
+			bool isCorrect = System.Convert.ToBoolean(int.Parse(allSetsSatistic[i,0]));
+			bool isIncorrectOne = System.Convert.ToBoolean(int.Parse(allSetsSatistic[i,1]));
+			bool isIncorrectTwo = System.Convert.ToBoolean(int.Parse(allSetsSatistic[i,2]));
 			string question = allSetsSatistic[i,3];
-			string answer = allSetsSatistic[i,4];
-			string date = allSetsSatistic[i,5];
-			string points = allSetsSatistic[i,6];
-			string finalScore = allSetsSatistic[i,7];
-			string totalScore = allSetsSatistic[i,8];
-			string isAnodResul = allSetsSatistic[i,9];
-			string name = allSetsSatistic[i,10];
+			string questionPhoto = allSetsSatistic[i,4];
+			string answerCorrect = allSetsSatistic[i,5];
+			string answerCorrectPhoto = allSetsSatistic[i,6];
+			string answerIncorrect = allSetsSatistic[i,7];
+			string answerIncorrectPhoto = allSetsSatistic[i,8];
+			string answerIncorrectTwo = allSetsSatistic[i,9];
+			string answerIncorrectTwoPhoto = allSetsSatistic[i,10];
 
 			GameObject statics = Instantiate(lineStaticsThrid);
 			statics.transform.SetParent(parentStaticsThrid.transform);
 
 			var statict = statics.GetComponent<ElementStatisticsLvl3>();
-			statict.Init(question, date, finalScore, isAnodResul, answer, points, totalScore, name, sets, slider, speach);
+			statict.Init(question, answerCorrect, answerIncorrect, answerIncorrectTwo, questionPhoto, answerCorrectPhoto, answerIncorrectPhoto, answerIncorrectTwoPhoto, isCorrect, isIncorrectOne, isIncorrectTwo);
 			statics.transform.localScale = new Vector3(1f, 1f, 1f);
 		}
 	}
