@@ -112,22 +112,22 @@ public class CardIndicator : MonoBehaviour
                 }
                 else if (GameManager.instance.currentPlayer.waypoint.bonusNeeded == WayPoint.BonusType.Nut || GameManager.instance.currentPlayer.waypoint.bonusNeeded == WayPoint.BonusType.Nuts2 || GameManager.instance.currentPlayer.waypoint.bonusNeeded == WayPoint.BonusType.Nuts3)
                 {
-                    // temp is the number of stickers required: Nut 1, Nuts2 2, Nuts3 3. Enough
+                    // stickersNeeded is the number of stickers required: Nut 1, Nuts2 2, Nuts3 3. Enough
                     // stickers plays choice, fewer plays no_bonus.
-                    int temp = 0;
+                    int stickersNeeded = 0;
                     switch (GameManager.instance.currentPlayer.waypoint.bonusNeeded)
                     {
                         case WayPoint.BonusType.Nut:
-                            temp = 1;
+                            stickersNeeded = 1;
                             break;
                         case WayPoint.BonusType.Nuts2:
-                            temp = 2;
+                            stickersNeeded = 2;
                             break;
                         case WayPoint.BonusType.Nuts3:
-                            temp = 3;
+                            stickersNeeded = 3;
                             break;
                     }
-                    if (GameManager.instance.currentPlayer.backpack.stickers.Count >= temp)
+                    if (GameManager.instance.currentPlayer.backpack.stickers.Count >= stickersNeeded)
                     {
                         AudioManager.instance.PlayOnce(AudioManager.instance.choice);
                     }

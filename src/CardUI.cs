@@ -58,7 +58,7 @@ public class CardUI : MonoBehaviour
     /// Upper bound for the best-fit font size of the answer texts. It is raised to 40 on iPhone in
     /// PrepareCard.
     /// </summary>
-    private int fix = 32;
+    private int maxAnswerFontSize = 32;
 
     void Start()
     {
@@ -77,7 +77,7 @@ public class CardUI : MonoBehaviour
     {
         if (StateManager.instance.isIPhone)
         {
-            fix = 40;
+            maxAnswerFontSize = 40;
         }
         // Frees textures from the previous card before loading new ones, since every card loads up
         // to four pictures.
@@ -99,7 +99,7 @@ public class CardUI : MonoBehaviour
 
         // Resets the cap before best fit runs, so a smaller size left by the previous card does
         // not carry over.
-        okButtonText.resizeTextMaxSize = cancelButtonText[0].resizeTextMaxSize = cancelButtonText[1].resizeTextMaxSize = fix;
+        okButtonText.resizeTextMaxSize = cancelButtonText[0].resizeTextMaxSize = cancelButtonText[1].resizeTextMaxSize = maxAnswerFontSize;
 
         okButtonText.text = _card.answerTextList[0];
         cancelButtonText[0].text = _card.answerTextList[1];
@@ -152,7 +152,7 @@ public class CardUI : MonoBehaviour
     {
         yield return new WaitForEndOfFrame();
         print("fonts " + okButtonText.cachedTextGenerator.fontSizeUsedForBestFit + "   " + cancelButtonText[0].cachedTextGenerator.fontSizeUsedForBestFit + "   " + cancelButtonText[1].cachedTextGenerator.fontSizeUsedForBestFit);
-        int minFontSize = Mathf.Min(okButtonText.cachedTextGenerator.fontSizeUsedForBestFit, cancelButtonText[0].cachedTextGenerator.fontSizeUsedForBestFit, cancelButtonText[1].cachedTextGenerator.fontSizeUsedForBestFit, fix);
+        int minFontSize = Mathf.Min(okButtonText.cachedTextGenerator.fontSizeUsedForBestFit, cancelButtonText[0].cachedTextGenerator.fontSizeUsedForBestFit, cancelButtonText[1].cachedTextGenerator.fontSizeUsedForBestFit, maxAnswerFontSize);
         print(minFontSize);
         okButtonText.resizeTextMaxSize = cancelButtonText[0].resizeTextMaxSize = cancelButtonText[1].resizeTextMaxSize = minFontSize;
     }

@@ -14,14 +14,14 @@ public class ChanceManager : MonoBehaviour
 
 	public Chance GenerateChanceCard(WayPoint wp)
 	{
-		string str;
+		string dialogKey;
 		Chance chNew;
 		// Waypoints without a key still get a card, titled with their number and "error", so play
 		// continues.
-		if (chanceKeys.TryGetValue(wp.number, out str))
+		if (chanceKeys.TryGetValue(wp.number, out dialogKey))
 		{
-			chNew = new Chance(Locale.GetLocalizedDialog (str), wp.chance);
-			chNew.chanceId = str;
+			chNew = new Chance(Locale.GetLocalizedDialog (dialogKey), wp.chance);
+			chNew.chanceId = dialogKey;
 		}
 		else
 		{
