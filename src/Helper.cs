@@ -14,16 +14,14 @@ public class Helper : MonoBehaviour
     public static string Base64Encode(string data)
     {
         var plainTextBytes = System.Text.Encoding.UTF8.GetBytes(data);
-        string encoded = System.Convert.ToBase64String(plainTextBytes);
-        return encoded;
+        return System.Convert.ToBase64String(plainTextBytes);
     }
 
     public static string Base64Decode(string data)
     {
         // Throws FormatException when data is not valid Base64.
         var base64EncodedBytes = System.Convert.FromBase64String(data);
-        string decoded = System.Text.Encoding.UTF8.GetString(base64EncodedBytes);       
-        return decoded;
+        return System.Text.Encoding.UTF8.GetString(base64EncodedBytes);
     }
 
     /// <summary>
