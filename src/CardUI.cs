@@ -208,7 +208,7 @@ public class CardUI : MonoBehaviour
         yield return null;
         Camera.main.GetComponent<UnityStandardAssets.ImageEffects.Blur>().enabled = true;
         Camera.main.GetComponent<UnityStandardAssets.ImageEffects.Blur>().blurSpread = 1.0f;
-        GameManager.instance.uiManager.cardIndicator.spriteIndicator.sprite = GameManager.instance.field.pl.placeCards.waypointSprite[1];
+        GameManager.instance.uiManager.cardIndicator.spriteIndicator.sprite = GameManager.instance.field.pl.placeCards.waypointSprite[(int)WayPoint.WayPointType.QuestionCard];
         GameManager.instance.uiManager.cardIndicator.PlayForward(GameManager.instance.currentPlayer.waypoint.waypointtype);
         yield return new WaitForSeconds(0.5f);
         okButton.GetComponentInChildren<CanvasGroup>().alpha = 1;
