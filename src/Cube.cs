@@ -27,7 +27,7 @@ public class Cube : MonoBehaviour
     /// Скорость вращения кубика во высемя броска. Например в случае автоброска скорость большая, для того
     /// чтобы игра быстрее продвигалась. В случае с человеком - наоборот, для эстетического удовольствия..
     /// </summary>
-    private float _angle = 270f;
+    private float _rotationSpeed = 270f;
     /// <summary>
     /// Requires an Animator on this object and a TrailRenderer on the cube transform, else later
     /// calls throw.
@@ -133,15 +133,15 @@ public class Cube : MonoBehaviour
     {
         // The modulo keeps _t below 0.9, so this loop never ends by itself; only StopAllCoroutines
         // in StopTheCube ends it. Example: 0.89 + 0.02 wraps to 0.01.
-        _angle = 270f;
+        _rotationSpeed = 270f;
         float _t = 0;
         while (_t < 1f)
         {
             _t += Time.deltaTime / 2f;
             _t %= 0.9f;
-            // Spins at _angle degrees per second around an axis that drifts between two directions
+            // Spins at _rotationSpeed degrees per second around an axis that drifts between two directions
             // as _t grows.
-            cube.Rotate(Vector3.Lerp(Quaternion.Euler(180, 90, -90) * transform.up, transform.up, _t), _angle * Time.deltaTime);
+            cube.Rotate(Vector3.Lerp(Quaternion.Euler(180, 90, -90) * transform.up, transform.up, _t), _rotationSpeed * Time.deltaTime);
             yield return null;
         }
     }
@@ -231,7 +231,7 @@ public class Cube : MonoBehaviour
         // Same path as a click: faster spin, collider off so no second stop can be scheduled, then
         // a stop after 0.5 s. Invoke finds the method by its name string, so renaming StopTheCube
         // breaks this without a compile error.
-        _angle = 600f;
+        _rotationSpeed = 600f;
         GetComponent<Collider>().enabled = false;
         Invoke("StopTheCube", 0.5f);
     }
@@ -248,7 +248,7 @@ public class Cube : MonoBehaviour
             {
                 if (hit.transform.gameObject == gameObject)
                 {
-                    _angle = 600f;
+                    _rotationSpeed = 600f;
                     GetComponent<Collider>().enabled = false;
                     Invoke("StopTheCube", 0.5f);
                 }
