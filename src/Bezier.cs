@@ -19,8 +19,8 @@ public class Bezier : MonoBehaviour
 	public Vector3 Evaluate(float t)
 	{
 		t = Mathf.Clamp(t, 0f, 1f);
-		float num = 1f - t;
-		return num * num * num * this.P0 + 3f * t * num * num * this.P1 + 3f * t * t * num * this.P2 + t * t * t * this.P3;
+		float oneMinusT = 1f - t;
+		return oneMinusT * oneMinusT * oneMinusT * this.P0 + 3f * t * oneMinusT * oneMinusT * this.P1 + 3f * t * t * oneMinusT * this.P2 + t * t * t * this.P3;
 	}
 
 	/// <summary>

@@ -60,9 +60,9 @@ public class MarketingURL : MonoBehaviour {
 	//============================================================================
 	private string ApplicationNameId() {
 		
-		string language =  "torlavanwildlifeforestquest";
-		Debug.Log(language);
-		return language;
+		string applicationName =  "torlavanwildlifeforestquest";
+		Debug.Log(applicationName);
+		return applicationName;
 	}
 
 	

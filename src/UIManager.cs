@@ -458,8 +458,8 @@ public class UIManager : MonoBehaviour
         }
         // Random.Range with ints excludes the upper bound, so every fact can be picked. A chapter
         // with no facts makes the index throw.
-        int _ind = LocaleManager.instance.enciclopedia.infoChapters[_chapterId].facts.Count;
-        _text.text = LocaleManager.instance.enciclopedia.infoChapters[_chapterId].facts[UnityEngine.Random.Range(0, _ind)];
+        int _factsCount = LocaleManager.instance.enciclopedia.infoChapters[_chapterId].facts.Count;
+        _text.text = LocaleManager.instance.enciclopedia.infoChapters[_chapterId].facts[UnityEngine.Random.Range(0, _factsCount)];
     }
 
     public void HideFacts()
