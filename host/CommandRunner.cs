@@ -9,7 +9,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-// Runs the typed commands of the host (DESIGN.md, "The host"): each command, then one frame.
+// Runs the typed commands of the host: each command, then one frame.
 public class CommandRunner
 {
     readonly TextWriter output;

@@ -150,7 +150,7 @@ public static class MenuScene
         return go;
     }
 
-    // The marketing mini banner: WebBanner hides and removes itself at its start, as the first commit has it.
+    // The marketing mini banner: WebBanner hides and removes itself at its start.
     static void Banner(GameObject parent)
     {
         GameObject go = Obj("WebBanner", parent);
