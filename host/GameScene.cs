@@ -162,8 +162,8 @@ public static partial class GameScene
         f.zooExitNumber = ZooExit;
         // The main line's PolyLine sits on the Field object itself (UIManager reads it there).
         f.pl = Line(go, f, lines[0], 0, k => new Vector3(Step * k, 0, 0));
-        f.sideLine = Line(Obj("SideLine", go), f, lines[1], 201, k => new Vector3(Step * (TurnCell + (k + 1) * 8 / 6f), 0, 30));
-        f.zooLine = Line(Obj("ZooLine", go), f, lines[2], 100,
+        f.sideLine = Line(Obj("SideLine", go), f, lines[1], f.startNumberSideLine, k => new Vector3(Step * (TurnCell + (k + 1) * 8 / 6f), 0, 30));
+        f.zooLine = Line(Obj("ZooLine", go), f, lines[2], f.startNumberZooLine,
             k => ZooCentre + Quaternion.Euler(0, 30 * k, 0) * new Vector3(0, 0, -50));
         // A cell that pays a sticker offers those the next two bonus cells ahead need.
         foreach (int n in f.pl.initWayPointTypes.Select((t, n) => n))

@@ -23,7 +23,7 @@ public static partial class GameScene
             Add<Canvas>(canvas);
         ui.cardColors = Enumerable.Repeat(Color.white, 5).ToList();
         ui.bonusSprites = Enumerable.Repeat(blank, Enum.GetValues(typeof(WayPoint.BonusType)).Length).ToArray();
-        ui.defaultPhotos = Enumerable.Range(0, 7).Select(i => new Texture2D(512, 384)).ToArray();
+        ui.defaultPhotos = Enumerable.Range(0, Enum.GetValues(typeof(PhotoCard.ImageContent)).Length).Select(i => new Texture2D(512, 384)).ToArray();
         ui.chancePics = new Sprite[0];
         ui.bonusActionAnimations = new GameObject[0];
 

@@ -14,7 +14,7 @@ namespace UnityEngine
         public static float FrameStep = 1f / 30f;
 
         internal static double time, realtime;
-        internal static float deltaTime = 1f / 30f, timeScale = 1f;
+        internal static float deltaTime = FrameStep, timeScale = 1f;
         internal static int frameCount;
         internal static int building, suspend;
 
