@@ -165,7 +165,7 @@ public class GameManager : MonoBehaviour
     {
         for (int i = 0; i < StateManager.instance.numberOfPlayers; i++)
         {
-            GameObject _p = Instantiate(modelsPlayers[(int)StateManager.instance.initPlayers[i].sex]) as GameObject;
+            GameObject _p = Instantiate(modelsPlayers[(int)StateManager.instance.initPlayers[i].sex]);
             _p.transform.position = initFishkas[i].position;
             _p.transform.localScale = initFishkas[i].localScale;
             _p.transform.parent = initFishkas[i].parent;
@@ -605,8 +605,7 @@ public class GameManager : MonoBehaviour
     private int NextQueue()
     {
         // The queue wraps around: with 3 players, seat 2 goes to seat 0.
-        int qn = (StateManager.instance.playerQueueNumber + 1) % players.Count;
-        return qn;
+        return (StateManager.instance.playerQueueNumber + 1) % players.Count;
     }
 
     public void Finish(Player player)
@@ -1026,7 +1025,7 @@ public class GameManager : MonoBehaviour
                     else
                     {
                         camControl.InitPhoto(true,currentPlayer.waypoint);
-                        uiManager.cardIndicator.spriteIndicator.sprite = field.pl.placeCards.waypointSprite[3];
+                        uiManager.cardIndicator.spriteIndicator.sprite = field.pl.placeCards.waypointSprite[(int)WayPoint.WayPointType.Photo];
                         uiManager.cardIndicator.PlayForward(currentPlayer.waypoint.waypointtype);
                         uiManager.inGamePlayersPanel.gameObject.SetActive(false);
                         uiManager.photoalbum.transform.parent.gameObject.SetActive(false);

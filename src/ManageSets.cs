@@ -45,12 +45,12 @@ public class ManageSets : MonoBehaviour {
 			int idQuestion = int.Parse(allSets[i,2]);
 			bool isActive = System.Convert.ToBoolean(int.Parse(allSets[i,3]));
 
-			GameObject lineSet = (GameObject) Instantiate(lineSets);
+			GameObject lineSet = Instantiate(lineSets);
 			lineSet.transform.SetParent(parentSets.transform);
 			GameObject lineSplit = null;
 			// A splitter goes after every row except the last, so three sets give two splitters.
 			if (i != (allSets.GetLength(0)-1)) {
-				lineSplit = (GameObject) Instantiate(lineSplits);
+				lineSplit = Instantiate(lineSplits);
 				lineSplit.transform.SetParent(parentSets.transform);
 				// Scale is reset to one because SetParent keeps the world scale, which would
 				// otherwise carry the canvas scale into the row.

@@ -35,8 +35,8 @@ public class ParentsSettings : MonoBehaviour {
     }
     private IEnumerator getQuestion()
     {
-        countQuestion.text = "+".ToString();
-        countSets.text = "+".ToString();
+        countQuestion.text = "+";
+        countSets.text = "+";
         UnityWebRequest www = UnityWebRequest.Get("https://webmarketing.boardquiz.example/api.php?getQuestionAndSets");
         yield return www.Send();
 
