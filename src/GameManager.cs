@@ -188,10 +188,10 @@ public class GameManager : MonoBehaviour
             }
             else
             {
-                int num = _player.tempLoadNumberWP;
+                int savedNumber = _player.tempLoadNumberWP;
                 foreach (WayPoint wp in field.wayPoints)
                 {
-                    if (wp.number == num)
+                    if (wp.number == savedNumber)
                     {
                         _player.waypoint = wp;
                         break;
@@ -402,28 +402,28 @@ public class GameManager : MonoBehaviour
 
     public void PlayerAnswerQuestion(Enums.TypeAnswer typeAnswer)
     {
-        int i = currentPlayer.playerIdDB;
-        int j = uiManager.card.idQuestion;
+        int idPlayer = currentPlayer.playerIdDB;
+        int idQuestion = uiManager.card.idQuestion;
 
-        int r = 0, s1 = 0, s2 = 0;
+        int correct = 0, incorrectOne = 0, incorrectTwo = 0;
 
         switch (typeAnswer)
         {
             case Enums.TypeAnswer.IncorrectOne:
-                s1 = 1;
+                incorrectOne = 1;
                 break;
             case Enums.TypeAnswer.IncorrectTwo:
-                s2 = 1;
+                incorrectTwo = 1;
                 break;
             default:
                 // Every answer type other than the two incorrect ones is stored as right. Exactly
-                // one of r, s1 and s2 becomes 1.
-                r++;
+                // one of correct, incorrectOne and incorrectTwo becomes 1.
+                correct++;
                 break;
         }
 
 
-        SqliteManager.instance.InsertPlayerAnswer(j, i, idGame, r, s1, s2);
+        SqliteManager.instance.InsertPlayerAnswer(idQuestion, idPlayer, idGame, correct, incorrectOne, incorrectTwo);
     }
 
     public void FollowTheCard(bool _isOk)
@@ -461,8 +461,8 @@ public class GameManager : MonoBehaviour
         switch (cats[selectedCat])
         {
             case WayPoint.CatInTheSackType.AddPhoto:
-                List<int> temp = new List<int>();
-                temp.Clear();
+                List<int> missingPhotos = new List<int>();
+                missingPhotos.Clear();
                 bool isFind = false;
                 // Photos the player is still missing are collected first. When the album already
                 // holds every kind, any photo is picked at random, so a duplicate is possible.
@@ -478,23 +478,23 @@ public class GameManager : MonoBehaviour
                     }
                     if (!isFind)
                     {
-                        temp.Add(i);
+                        missingPhotos.Add(i);
                     }
                 }
-                int n;
-                if (temp.Count > 0)
+                int photoIndex;
+                if (missingPhotos.Count > 0)
                 {
-                    n = temp[UnityEngine.Random.Range(0, temp.Count)];
+                    photoIndex = missingPhotos[UnityEngine.Random.Range(0, missingPhotos.Count)];
                 }
                 else
                 {
-                    n = UnityEngine.Random.Range(0, uiManager.defaultPhotos.Length);
+                    photoIndex = UnityEngine.Random.Range(0, uiManager.defaultPhotos.Length);
                 }
 
-                print(temp.Count + " picked" + n + "  " + (PhotoCard.ImageContent)n);
+                print(missingPhotos.Count + " picked" + photoIndex + "  " + (PhotoCard.ImageContent)photoIndex);
                 
-                currentPlayer.album.AddPhoto(uiManager.defaultPhotos[n], (PhotoCard.ImageContent)n);
-                uiManager.ShowTakePhoto(uiManager.defaultPhotos[n]);
+                currentPlayer.album.AddPhoto(uiManager.defaultPhotos[photoIndex], (PhotoCard.ImageContent)photoIndex);
+                uiManager.ShowTakePhoto(uiManager.defaultPhotos[photoIndex]);
                 break;
 
             case WayPoint.CatInTheSackType.BonusMove:
@@ -998,17 +998,17 @@ public class GameManager : MonoBehaviour
                 // Three different outcomes are drawn without repeats. The values are
                 // CatInTheSackType members, and the second line uses its own set.
                 cats = new List<WayPoint.CatInTheSackType>(3);
-                List<int> temp = new List<int>() { 1, 2, 3, 4, 5, 6 };
+                List<int> choices = new List<int>() { 1, 2, 3, 4, 5, 6 };
                 if (StateManager.instance.isSecondLine)
                 {
-                    temp.Clear();
-                    temp = new List<int>() { 1, 2, 6, 7, 8, 11,12 };
+                    choices.Clear();
+                    choices = new List<int>() { 1, 2, 6, 7, 8, 11,12 };
                 }
                 for (int i = 0; i < 3; i++)
                 {
-                    int n = temp[UnityEngine.Random.Range(0, temp.Count)];
-                    cats.Add((WayPoint.CatInTheSackType)n);
-                    temp.Remove(n);
+                    int choice = choices[UnityEngine.Random.Range(0, choices.Count)];
+                    cats.Add((WayPoint.CatInTheSackType)choice);
+                    choices.Remove(choice);
                 }
                 uiManager.cat.PrepareCat(cats.ToArray());
                 break;
@@ -1017,10 +1017,10 @@ public class GameManager : MonoBehaviour
                 {
                     if (currentPlayer.waypoint.photoTargetObject == null)
                     {
-                        int pn = (int)currentPlayer.waypoint.imageContent;
-                        currentPlayer.album.AddPhoto(uiManager.defaultPhotos[pn], currentPlayer.waypoint.imageContent);
+                        int photoIndex = (int)currentPlayer.waypoint.imageContent;
+                        currentPlayer.album.AddPhoto(uiManager.defaultPhotos[photoIndex], currentPlayer.waypoint.imageContent);
                         
-                        uiManager.ShowTakePhoto(uiManager.defaultPhotos[pn]);
+                        uiManager.ShowTakePhoto(uiManager.defaultPhotos[photoIndex]);
                     }
                     else
                     {
@@ -1061,23 +1061,23 @@ public class GameManager : MonoBehaviour
             return (WayPoint.BonusType)n;
         }
         List<WayPoint.BonusType> bonusPart = new List<WayPoint.BonusType>();
-        foreach (WayPoint.BonusType l in currentPlayer.waypoint.possibleBonusList)
+        foreach (WayPoint.BonusType bonus in currentPlayer.waypoint.possibleBonusList)
         {
-            bonusPart.Add(l);
+            bonusPart.Add(bonus);
         }
         // Bonuses the player already holds are removed from the choices, one list entry for each
         // sticker. If nothing is left, the full list is used.
-        foreach (WayPoint.BonusType n1 in currentPlayer.backpack.stickers.ToArray())
+        foreach (WayPoint.BonusType sticker in currentPlayer.backpack.stickers.ToArray())
         {
-            if (bonusPart.Count > 0 && bonusPart.Contains(n1))
+            if (bonusPart.Count > 0 && bonusPart.Contains(sticker))
             {
-                print("You have " + n1);
-                bonusPart.Remove(n1);
+                print("You have " + sticker);
+                bonusPart.Remove(sticker);
             }
         }
-        foreach (WayPoint.BonusType n1 in bonusPart)
+        foreach (WayPoint.BonusType bonus in bonusPart)
         {
-            print(n1);
+            print(bonus);
         }
         if (bonusPart.Count > 0)
         {
@@ -1090,9 +1090,9 @@ public class GameManager : MonoBehaviour
 
     public void GetPrizeBonus()
     {
-        WayPoint.BonusType n = GenerateRandomBonus();
-        uiManager.ShowPrizeBonus(n);
-        currentPlayer.backpack.stickers.Add(n);
+        WayPoint.BonusType bonus = GenerateRandomBonus();
+        uiManager.ShowPrizeBonus(bonus);
+        currentPlayer.backpack.stickers.Add(bonus);
     }
 
     public void GetBonus()
