@@ -62,10 +62,10 @@ public class EnciclopediaUI : MonoBehaviour
     }
     public void CloseAll()
     {
-        GameObject sn = GameObject.FindGameObjectWithTag("soundbutton");
-        if (sn != null)
+        GameObject soundButton = GameObject.FindGameObjectWithTag("soundbutton");
+        if (soundButton != null)
         {
-            sn.GetComponent<SwitchSound>().CheckSound();
+            soundButton.GetComponent<SwitchSound>().CheckSound();
         }
         
         // Switches back before unloading so Enciclopedia is not the active scene; previousScene

@@ -32,11 +32,11 @@ public class LocaleManager : MonoBehaviour
         {
             if (_instance == null)
             {
-                GameObject gameObject = GameObject.FindGameObjectWithTag("MainManager");
-                _instance = gameObject.GetComponent<LocaleManager>();
+                GameObject mainManager = GameObject.FindGameObjectWithTag("MainManager");
+                _instance = mainManager.GetComponent<LocaleManager>();
                 if (!_instance)
                 {
-                    _instance = gameObject.AddComponent<LocaleManager>();
+                    _instance = mainManager.AddComponent<LocaleManager>();
                 }
             }
             return _instance;

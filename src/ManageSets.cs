@@ -42,7 +42,7 @@ public class ManageSets : MonoBehaviour {
 		for (int i=0; i < allSets.GetLength(0); i++) {
 			int idSets = int.Parse(allSets[i,0]);
 			string name = allSets[i,1];
-			int idQuestion = int.Parse(allSets[i,2]);
+			int countQuestion = int.Parse(allSets[i,2]);
 			bool isActive = System.Convert.ToBoolean(int.Parse(allSets[i,3]));
 
 			GameObject lineSet = Instantiate(lineSets);
@@ -61,7 +61,7 @@ public class ManageSets : MonoBehaviour {
 			elemList.Add(cloneSets);
 			// idSets and cloneSets are loop-local, so each delegate captures its own row rather
 			// than the last one.
-			cloneSets.Init(idSets, name, idQuestion.ToString(), (int) Locale.LocaleFolder, isActive, lineSplit, delegate {
+			cloneSets.Init(idSets, name, countQuestion.ToString(), (int) Locale.LocaleFolder, isActive, lineSplit, delegate {
 				ViewDialogMessage(idSets, cloneSets);
 			},
 			delegate {

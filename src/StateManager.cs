@@ -58,11 +58,11 @@ public class StateManager : MonoBehaviour
         {
             if (_instance == null)
             {
-                GameObject gameObject = GameObject.FindGameObjectWithTag("MainManager");
-                _instance = gameObject.GetComponent<StateManager>();
+                GameObject mainManager = GameObject.FindGameObjectWithTag("MainManager");
+                _instance = mainManager.GetComponent<StateManager>();
                 if (!_instance)
                 {
-                    _instance = gameObject.AddComponent<StateManager>();
+                    _instance = mainManager.AddComponent<StateManager>();
                 }
             }
             return _instance;

@@ -199,9 +199,9 @@ public static class StaticMethods {
 
 	//============================================================================
 
-	internal static void BlockButtons(EventSystem es, bool p) {
+	internal static void BlockButtons(EventSystem es, bool block) {
 		if(es){
-			es.gameObject.SetActive(!p);
+			es.gameObject.SetActive(!block);
 		}
 	}
 
