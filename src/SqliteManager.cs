@@ -40,11 +40,11 @@ public class SqliteManager : MonoBehaviour
         {
             if (_instance == null)
             {
-                GameObject gameObject = GameObject.FindGameObjectWithTag("MainManager");
-                _instance = gameObject.GetComponent<SqliteManager>();
+                GameObject mainManager = GameObject.FindGameObjectWithTag("MainManager");
+                _instance = mainManager.GetComponent<SqliteManager>();
                 if (!_instance)
                 {
-                    _instance = gameObject.AddComponent<SqliteManager>();
+                    _instance = mainManager.AddComponent<SqliteManager>();
                 }
             }
             else
