@@ -286,23 +286,23 @@ public class GameManager : MonoBehaviour
         // and 1 hard gives "difficulty 201".
         playerSettings["Difficulty"] = "difficulty " + easy + medium + hard;
 
-        Dictionary<string, string> Dd = new Dictionary<string, string>();
-        Dd["NumberOfPlayers"] = "number " + StateManager.instance.numberOfPlayers;
-        Dd["PlayingWithAi"] = (playingWithAi ).ToString();
-        Dd["Difficulty"] = "difficulty " + easy + medium + hard;
+        Dictionary<string, string> playerSettingsText = new Dictionary<string, string>();
+        playerSettingsText["NumberOfPlayers"] = "number " + StateManager.instance.numberOfPlayers;
+        playerSettingsText["PlayingWithAi"] = (playingWithAi ).ToString();
+        playerSettingsText["Difficulty"] = "difficulty " + easy + medium + hard;
 
         Analytics.CustomEvent("Settings", playerSettings);
     }
 
     public void SendFinalStats(bool isFinished)
     {
-        Dictionary<string, object> p = new Dictionary<string, object>();
-        p["Exit"] = isFinished ? "Finished" : "Abandoned";
-        p["Playtime"] = Time.time - initTime ;
-        Dictionary<string, string> D = new Dictionary<string, string>();
-        D["Exit"] = isFinished ? "Finished" : "Abandoned";
-        D["Playtime"] = (Time.time - initTime).ToString();
-        Analytics.CustomEvent("Game_exited", p);
+        Dictionary<string, object> eventValue = new Dictionary<string, object>();
+        eventValue["Exit"] = isFinished ? "Finished" : "Abandoned";
+        eventValue["Playtime"] = Time.time - initTime ;
+        Dictionary<string, string> eventText = new Dictionary<string, string>();
+        eventText["Exit"] = isFinished ? "Finished" : "Abandoned";
+        eventText["Playtime"] = (Time.time - initTime).ToString();
+        Analytics.CustomEvent("Game_exited", eventValue);
     }
 
     public void MoveNextPlayer()
